@@ -99,7 +99,7 @@ namespace AlnoRel
         private void BackButton_Click(object sender, EventArgs e)
         {
             backButton.FlatAppearance.BorderSize = 0;
-            _startDialog(MainFlow.UpdateDialogState.GotoDeviceSelection);
+            _startDialog((int)MainFlow.DialogResults.NavigateToNextPage);
         }
 
         public void SetBackButtonVisible(bool value)
@@ -119,7 +119,7 @@ namespace AlnoRel
         
         private void AboutInformation_Click(object sender, EventArgs e)
         {
-            _startDialog(MainFlow.UpdateDialogState.ShowAbout);
+            _startDialog((int)MainFlow.DialogResults.NavigateToAboutPage);
         }
 
         private void HostingWindow_FormClosing(object sender, FormClosingEventArgs e)

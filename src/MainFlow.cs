@@ -24,6 +24,49 @@ namespace AlnoRel
         /// </summary>
         public delegate void DialogDelegate(int ret);
 
+        /// <summary>
+        /// The codes the screens send to the callbacks below, each one Constants' screen or event
+        /// code.
+        /// </summary>
+        public enum DialogResults
+        {
+            ChooseDeviceAventho = Constants.StartDialogAventhoClick,
+            ChooseDeviceAmiron = Constants.StartDialogAmironClick,
+            ChooseDeviceXelento = Constants.StartDialogXelentoClick,
+            ChooseDeviceAerworxUsbC = Constants.StartDialogLagoonClick,
+            ChooseDevicePhonum = Constants.StartDialogPhonumClick,
+            ChooseDeviceSpaceUsb = Constants.StartDialogSpaceClick,
+            ChooseDeviceSpaceUsbPro = Constants.StartDialogSpaceProClick,
+            ChooseDeviceSpaceDongle = Constants.StartDialogSpaceDongleClick,
+            ChooseDevicemmx200 = Constants.StartDialogMMX200Click,
+            ChooseDevicemmx170 = Constants.StartDialogMMX170Click,
+            ChooseDeviceLadioluxDongle = Constants.StartDialogLLDongleClick,
+            ChooseDevicePhonum2 = Constants.StartPhonumStep2,
+            ChooseDfuConnectDeviceSpaceUsb = Constants.StartSpaceStep2,
+            ChooseDfuConnectDeviceSpaceUsbPro = Constants.StartSpaceProStep2,
+            ChooseDfuConnectDevicemmx200 = Constants.StartMMX200Step2,
+            ChooseDfuConnectDevicemmx170 = Constants.StartMMX170Step2,
+            NavigateToNextPage = Constants.HomeScreen,
+            NavigateToAboutPage = Constants.AboutScreen,
+            NavigateToOfflineModeView = Constants.LoadOfflineFiles,
+            Offlinemodeldisabled = Constants.DisableOfflineMode,
+            LoadOfflineModeOk = Constants.OfflineModeLoaded,
+            LoadOfflineModeErr = Constants.OfflineModeNotLoaded,
+            UpdateOfflineStatus = Constants.OfflineModeStatusChanged,
+            ContinueInstallation = Constants.StartUpdateProcessForByrdLagoonPhonum,
+            ContinueInstallationDfuConnected = Constants.DeviceInfoConnectDfuHeadphone,
+            FirmwareUpdateNetworkIssue = Constants.NetworkIssueFromFirmwareUpdate,
+            LoadOfflineMode = Constants.OfflineModeIssueFromFirmwareUpdate,
+            ContinueInsatllationFromRelaseNotes = Constants.UpdateUcInstall,
+            CancelInstallation = Constants.UpdateUcCancel,
+            UpdateInfoNetworkIssue = Constants.NetworkIssueFromUpdateProcess,
+            DeviceNotConnected = Constants.DeviceInfoConnectDfuHeadphone,
+            RetryUpdateProcess = Constants.UpdateProcessRetry,
+            FwFailureCallback = Constants.UpdateProcessFailure,
+            StartUpdateProcessCallback = Constants.UpdateProcessStarted,
+            UpdateProcessNetworkIssue = 23
+        }
+
         //controls
         HostingWindow _hostingWindow;
         AlnoRel.UserControls.About _aboutScreen;

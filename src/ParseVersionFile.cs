@@ -31,7 +31,7 @@ internal sealed class ParseVersionFile
     private bool _dfuReset;
     private string _deviceName;
 
-    private Device[] _devices
+    private UpdateFirmware.Versions.Device[] _devices
     {
         get
         {

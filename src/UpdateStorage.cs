@@ -12,7 +12,7 @@ namespace AlnoRel
     /// </summary>
     static class UpdateStorage
     {
-        internal static Device[] DevicesUpdates;
+        internal static UpdateFirmware.Versions.Device[] DevicesUpdates;
         internal static string ReleaseNotes = null;
 
         /// <summary>
@@ -115,4 +115,28 @@ namespace AlnoRel
             return returnResult;
         }
     }
+
+    /// <summary>
+    /// Receives an integer error code when a download completes.
+    /// </summary>
+    public delegate void DownloadDelegate(int error);
+
+    enum LoadUpdatesResponse
+    {
+        LoadingAsyncServer,
+        FailedToLoadOfflineMode,
+        FailedToLoadLocal
+    };
+
+    enum LoadLocalVersionsResponse
+    {
+        /// <summary>
+        /// LoadVersionsInfo accepts an offline archive only when loading returns this value.
+        /// </summary>
+        LoadedOfflineMode,
+        LoadedLocalVersions,
+        FailedToLoadLocal,
+        FailedToLoadOfflineMode,
+        NoLocalSetup
+    };
 }

@@ -88,14 +88,14 @@ namespace AlnoRel.UpdateFirmware
             {
                 // These devices are flashed without entering DFU first. A null result also takes
                 // this branch and then fails at the DFU check.
-                if (productDetails?.ConnectedDevice?.Name != Constants.Devices.Space &&
-                    productDetails?.ConnectedDevice?.Name != Constants.Devices.SpaceDongle &&
-                    productDetails?.ConnectedDevice?.Name != Constants.Devices.SpacePro &&
-                    productDetails?.ConnectedDevice?.Name != Constants.Devices.MMX200 &&
-                    productDetails?.ConnectedDevice?.Name != Constants.Devices.MMX170 &&
-                    productDetails?.ConnectedDevice?.Name != Constants.Devices.LljDongle)
+                if (productDetails?.ConnectedDevice?.Name != Constants.SpaceName &&
+                    productDetails?.ConnectedDevice?.Name != Constants.SpaceDongleName &&
+                    productDetails?.ConnectedDevice?.Name != Constants.SpaceProName &&
+                    productDetails?.ConnectedDevice?.Name != Constants.MMX200Name &&
+                    productDetails?.ConnectedDevice?.Name != Constants.MMX170Name &&
+                    productDetails?.ConnectedDevice?.Name != Constants.LLDongleName)
                 {
-                    if (productDetails?.ConnectedDevice?.Mode == Constants.Device.NormalMode)
+                    if (productDetails?.ConnectedDevice?.Mode == Constants.ConnectedMode)
                     {
                         Logger.LogMessage("DU - device was not in dfu, setting in dfu");
                         UpdateProcess.SetDeviceIntoUpdateMode(productDetails.ConnectedDevice.Pid);
@@ -371,7 +371,7 @@ namespace AlnoRel.UpdateFirmware
             if (deviceDetails?.ConnectedDevice == null)
                 return false;
 
-            return deviceDetails.ConnectedDevice.Mode == Constants.Device.NormalMode;
+            return deviceDetails.ConnectedDevice.Mode == Constants.ConnectedMode;
         }
 
         private bool IsDeviceDFUReady(int pid = 0)
@@ -381,7 +381,7 @@ namespace AlnoRel.UpdateFirmware
             if (deviceDetails?.ConnectedDevice == null)
                 return false;
 
-            return deviceDetails.ConnectedDevice.Mode == Constants.Device.DFUMode;
+            return deviceDetails.ConnectedDevice.Mode == Constants.DfuMode;
         }
 
         /// <summary>

@@ -205,15 +205,15 @@ namespace AlnoRel.UpdateFirmware
         {
             string jsonStringResult;
             
-            if (Device.Inst.Name == Constants.Devices.Space ||
-                Device.Inst.Name == Constants.Devices.SpacePro ||
-                Device.Inst.Name == Constants.Devices.SpaceDongle ||
-                Device.Inst.Name == Constants.Devices.MMX170 ||
-                Device.Inst.Name == Constants.Devices.LljDongle )
+            if (Device.Inst.Name == Constants.SpaceName ||
+                Device.Inst.Name == Constants.SpaceProName ||
+                Device.Inst.Name == Constants.SpaceDongleName ||
+                Device.Inst.Name == Constants.MMX170Name ||
+                Device.Inst.Name == Constants.LLDongleName )
             {
                 jsonStringResult = FileHelper.ReadFile(Constants.FirmwareLocation, ActionsUpdateLogFile);
             }
-            else if (Device.Inst.Name == Constants.Devices.MMX200)
+            else if (Device.Inst.Name == Constants.MMX200Name)
             {
                 if (!isStmUpdate)
                 {
@@ -311,17 +311,17 @@ namespace AlnoRel.UpdateFirmware
 
         private static bool IsSupportedDevice(string deviceName)
         {
-            if (deviceName == Constants.Devices.AmironWireless ||
-                deviceName == Constants.Devices.AventhoWireless ||
-                deviceName == Constants.Devices.XelentoWireless ||
-                deviceName == Constants.Devices.LagoonAnc ||
-                deviceName == Constants.Devices.Phonum ||
-                deviceName == Constants.Devices.Space ||
-                deviceName == Constants.Devices.SpacePro ||
-                deviceName == Constants.Devices.SpaceDongle ||
-                deviceName == Constants.Devices.MMX200 ||
-                deviceName == Constants.Devices.MMX170 ||
-                deviceName == Constants.Devices.LljDongle)
+            if (deviceName == Constants.AmironWirelessName ||
+                deviceName == Constants.AventhoWirelessName ||
+                deviceName == Constants.XelentoWirelessName ||
+                deviceName == Constants.LagoonName ||
+                deviceName == Constants.PhonumName ||
+                deviceName == Constants.SpaceName ||
+                deviceName == Constants.SpaceProName ||
+                deviceName == Constants.SpaceDongleName ||
+                deviceName == Constants.MMX200Name ||
+                deviceName == Constants.MMX170Name ||
+                deviceName == Constants.LLDongleName)
             {
                 return true;
             }

@@ -115,17 +115,17 @@ namespace AlnoRel.UserControls
             continueButton.Hide();
             if (_deviceType == "SPACE")
             {
-                _startDialog(MainFlow.Dialogs.DeviceInfoDFUSpace);
+                _startDialog((int)MainFlow.DialogResults.ChooseDfuConnectDeviceSpaceUsb);
                 return;
             }
 
             if (_deviceType == "SPACE PRO")
             {
-                _startDialog(MainFlow.Dialogs.DeviceInfoDFUSpacePro);
+                _startDialog((int)MainFlow.DialogResults.ChooseDfuConnectDeviceSpaceUsbPro);
                 return;
             }
 
-            _startDialog(MainFlow.Dialogs.DeviceInfoDFUPhonum);
+            _startDialog((int)MainFlow.DialogResults.ChooseDevicePhonum2);
         }
 
         #region Vom Komponenten-Designer generierter Code

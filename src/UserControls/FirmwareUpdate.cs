@@ -190,7 +190,7 @@ namespace AlnoRel.UserControls
             {
                 // Reports the error once, then switches to retry mode so later responses go
                 // through the spinner timer.
-                if (!_isRetry) _firmwareUpdateDelegate.Invoke(isOfflineModeError ? MainFlow.State.OfflineModeError : MainFlow.State.ConnectionError);
+                if (!_isRetry) _firmwareUpdateDelegate.Invoke((int)(isOfflineModeError ? MainFlow.DialogResults.LoadOfflineMode : MainFlow.DialogResults.FirmwareUpdateNetworkIssue));
                 _isRetry = true;
             }
         }
@@ -408,11 +408,11 @@ namespace AlnoRel.UserControls
             //check if we need manual dfu
             if (_deviceInstance.NeedsManualDfuSetup())
             {
-                _firmwareUpdateDelegate(MainFlow.State.FirmwareUpdateManualDFU);
+                _firmwareUpdateDelegate((int)MainFlow.DialogResults.ContinueInstallationDfuConnected);
             }
             else
             {
-                _firmwareUpdateDelegate(MainFlow.State.FirmwareUpdate);
+                _firmwareUpdateDelegate((int)MainFlow.DialogResults.ContinueInstallation);
             }
         }
 
@@ -434,7 +434,7 @@ namespace AlnoRel.UserControls
                 // StopSpinner also refreshes the device labels before the error check and the
                 // state update below.
                 StopSpinner();
-                if(!_isResponseStatus) _firmwareUpdateDelegate.Invoke(MainFlow.State.ConnectionError);
+                if(!_isResponseStatus) _firmwareUpdateDelegate.Invoke((int)MainFlow.DialogResults.FirmwareUpdateNetworkIssue);
                 UpdateUiState();
             }
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MainFlow = AlnoRel.UserControls.MainFlow;
+using MainFlow = AlnoRel.MainFlow;
 
 namespace AlnoRel.UserControls
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
-using AlnoRel.Dfu.Devices;
-using static AlnoRel.UserControls.MainFlow;
+using static AlnoRel.MainFlow;
 using System.Linq;
 using AlnoRel.Helpers;
 using Button = System.Windows.Forms.Button;
@@ -48,7 +47,7 @@ namespace AlnoRel.UserControls
             if (OfflineModeHandler.NewArchivePath != String.Empty)
             {
                 Logger.LogMessage("HS - load offline files", LogType.LogFile);
-                _startDialog((int) Dialog.LoadOfflineFiles);
+                _startDialog((int) DialogResults.NavigateToOfflineModeView);
             }
         }
 
@@ -110,64 +109,64 @@ namespace AlnoRel.UserControls
             {
                 OfflineModeHandler.NewArchivePath = filePath;
                 Logger.LogMessage("HS: file has been dropped for offline mode: " + filePath, LogType.LogFile);
-                _startDialog((int)Dialog.LoadOfflineFiles);
+                _startDialog((int)DialogResults.NavigateToOfflineModeView);
                 break;
             }
         }
 
         private void btnAventhoWireless_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.AventhoSelected);
+            _startDialog((int)DialogResults.ChooseDeviceAventho);
         }
 
         private void btnXelentoWireless_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.XelentoWirelessSelected);
+            _startDialog((int)DialogResults.ChooseDeviceXelento);
         }
 
         private void btnAmironWireless_Click(object sender, EventArgs e)
         {
-            _startDialog((int) Dialog.AmironWirelessSelected);
+            _startDialog((int) DialogResults.ChooseDeviceAmiron);
         }
 
         private void btnLagoon_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.LagoonSelected);
+            _startDialog((int)DialogResults.ChooseDeviceAerworxUsbC);
         }
 
         private void btnPhonum_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.PhonumSelected);
+            _startDialog((int)DialogResults.ChooseDevicePhonum);
         }
 
         private void btnSpace_Click(object sender, EventArgs e)
         {
-            _startDialog((int) Dialog.SpaceSelected);
+            _startDialog((int) DialogResults.ChooseDeviceSpaceUsb);
         }
 
         private void btnSpacePro_Click(object sender, EventArgs e)
         {
-            _startDialog((int) Dialog.SpaceProSelected);
+            _startDialog((int) DialogResults.ChooseDeviceSpaceUsbPro);
         }
 
         private void btnSpaceDongle_Click(object sender, EventArgs e)
         {
-            _startDialog((int) Dialog.SpaceDongleSelected);
+            _startDialog((int) DialogResults.ChooseDeviceSpaceDongle);
         }
 
         private void btnMMX200_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.MiyagiMaxSelected);
+            _startDialog((int)DialogResults.ChooseDevicemmx200);
         }
 
         private void btnMMX170_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.MiyagiMaxLiteSelected);
+            _startDialog((int)DialogResults.ChooseDevicemmx170);
         }
 
         private void btnLLDongle_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.LambollDongleSelected);
+            _startDialog((int)DialogResults.ChooseDeviceLadioluxDongle);
         }
 
         /// <summary>
@@ -196,7 +195,7 @@ namespace AlnoRel.UserControls
 
         private void disableOfflineModeButton_Click(object sender, EventArgs e)
         {
-            _startDialog((int)Dialog.DeactivateOfflineMode);
+            _startDialog((int)DialogResults.Offlinemodeldisabled);
         }
 
         /// <summary>

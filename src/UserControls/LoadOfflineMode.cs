@@ -95,12 +95,12 @@ namespace AlnoRel.UserControls
         }
         private void FailedToUnzip()
         {
-            _delegate(MainFlow.Dialog.ManuelToDfuIntro);
+            _delegate((int)MainFlow.DialogResults.LoadOfflineModeErr);
         }
 
         private void UnzipSuccesfull()
         {
-            _delegate(MainFlow.Dialog.FirmwareTypeSelection);
+            _delegate((int)MainFlow.DialogResults.LoadOfflineModeOk);
         }
         private void ShowLoadingState()
         {
@@ -141,7 +141,7 @@ namespace AlnoRel.UserControls
         {
             // PrelaunchProcess is signalled before the result text and buttons are set up, for
             // every result.
-            _delegate(MainFlow.Dialog.PrelaunchProcess);
+            _delegate((int)MainFlow.DialogResults.UpdateOfflineStatus);
             switch (_unzipResponse)
             {
                 case UnzipResult.Success:
@@ -168,7 +168,7 @@ namespace AlnoRel.UserControls
         }
         private void ShowDisableStatusSuccess()
         {
-            _delegate(MainFlow.Dialog.PrelaunchProcess);
+            _delegate((int)MainFlow.DialogResults.UpdateOfflineStatus);
             SetSimpleInfoMessage(Resources.DisablingOfflineMode_Done);
             cancelUpdateButton.Hide();
             instalationButton.Show();

@@ -1,6 +1,5 @@
 using AlnoRel.Properties;
 using AlnoRel.Helpers;
-using DfuTools;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
