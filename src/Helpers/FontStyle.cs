@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Runtime.InteropServices;
@@ -14,6 +15,10 @@ namespace AlnoRel.Helpers
         private static FontFamily _regularFontFamily;
         private static FontFamily _boldRobotoFontFamily;
         private static FontFamily _boldMontFontFamily;
+        /// <summary>
+        /// A family stays usable only while its collection lives, so the collections are kept.
+        /// </summary>
+        private static readonly List<PrivateFontCollection> _fontCollections = new List<PrivateFontCollection>();
 
         private bool isZHMode;
 
@@ -67,6 +72,7 @@ namespace AlnoRel.Helpers
                 Marshal.Copy(fontBytes, 0, data, dataLength);
                 PrivateFontCollection fontCollection = new PrivateFontCollection();
                 fontCollection.AddMemoryFont(data, dataLength);
+                _fontCollections.Add(fontCollection);
                 Marshal.FreeCoTaskMem(data);
 
                 return fontCollection.Families[0];

@@ -533,7 +533,7 @@ namespace AlnoRel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Connected Device:.
+        ///   Looks up a localized string similar to Connected Device: {0}.
         /// </summary>
         internal static string FirmwareUpdate_ConnectedDevice {
             get {
@@ -542,7 +542,7 @@ namespace AlnoRel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Current Headphone version:.
+        ///   Looks up a localized string similar to Current Headphone version: {0}.
         /// </summary>
         internal static string FirmwareUpdate_CurrentVersion {
             get {
@@ -551,7 +551,7 @@ namespace AlnoRel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Current Speaker version:.
+        ///   Looks up a localized string similar to Current Speaker version: {0} / {1}.
         /// </summary>
         internal static string FirmwareUpdate_CurrentVersionSpeaker {
             get {
@@ -560,7 +560,7 @@ namespace AlnoRel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Latest Headphone version:.
+        ///   Looks up a localized string similar to Latest Headphone version: {0}.
         /// </summary>
         internal static string FirmwareUpdate_NewVersion {
             get {
@@ -569,7 +569,7 @@ namespace AlnoRel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Latest Speaker version:.
+        ///   Looks up a localized string similar to Latest Speaker version: {0} / {1}.
         /// </summary>
         internal static string FirmwareUpdate_NewVersionSpeaker {
             get {
@@ -624,7 +624,7 @@ namespace AlnoRel.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Connect your device and keep it in the firmware update mode..
+        ///   Looks up a localized string similar to Connect your device and keep it in the firmware update mode. Offline archive: {0}.
         /// </summary>
         internal static string HomeScreen_OfflineMode_Info {
             get {

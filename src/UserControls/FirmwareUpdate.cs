@@ -258,8 +258,8 @@ namespace AlnoRel.UserControls
                 connectedWithLabel.Text = string.Format(Resources.FirmwareUpdate_ConnectedDevice, _deviceInstance.Name);
             }
 
-            currentFirmwareVersionLabel.ForeColor = Color.FromArgb(0x666666);
-            newFirmwareVersionLabel.ForeColor = Color.FromArgb(0x666666);
+            currentFirmwareVersionLabel.ForeColor = Color.FromArgb(102, 102, 102);
+            newFirmwareVersionLabel.ForeColor = Color.FromArgb(102, 102, 102);
             // Must come after the version text is set above, because it replaces that text.
             if (_deviceInstance?.Version?.ToString() == "1.0.38" || _deviceInstance?.Version?.ToString() == "0.0.00") //Device is in service mode
             {
