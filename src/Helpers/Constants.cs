@@ -120,12 +120,13 @@ namespace AlnoRel.Helpers
         public static readonly string VersionFilePath = ConfigurationManager.AppSettings["VersionFilePath"];
         /// <summary>
         /// Relative paths from the version file are appended to this with no separator, so they
-        /// must carry their own leading '/'.
+        /// must carry their own leading '/'. The app settings ServerRoot and ServerRootTestServer
+        /// override the two roots.
         /// </summary>
-        public static string ServerRoot = "https://file-exchange.example/exchange/firmware/wireless_dfu";
+        public static string ServerRoot = ConfigurationManager.AppSettings["ServerRoot"] ?? "https://file-exchange.example/exchange/firmware/wireless_dfu";
         public static string ServerUserName = "updater";
         public static string ServerPassword = "<SERVER_PASSWORD>";
-        public static string ServerRootTestServer = "https://file-exchange.example/exchange/test";
+        public static string ServerRootTestServer = ConfigurationManager.AppSettings["ServerRootTestServer"] ?? "https://file-exchange.example/exchange/test";
         public static string ServerUserNameTestServer = "updater";
         public static string ServerPasswordTestServer = "<SERVER_PASSWORD>";
         
