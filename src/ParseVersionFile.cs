@@ -95,6 +95,7 @@ internal sealed class ParseVersionFile
             _deviceName = device.Name;
             refreshOnDeviceChange = true;
             _itCount = _lastIndex = _remaningItems = 0;
+            _upgradeFirmwareVersion1 = null;
             // Service mode is decided only on the first call or a device change, and it stays
             // until then.
             _isServiceMode = device.Version.ToString() == "1.0.38" || device.Version.ToString() == "0.0.00" || Device.Inst.IsBrokenAventho;
