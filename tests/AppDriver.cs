@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using AlnoRel;
@@ -22,21 +23,49 @@ namespace UpdateHub.Tests
     internal sealed class AppDriver : IDisposable
     {
         public static readonly string Library = Constants.FirmwareLocation.Replace('\\', '/');
+        static AppDriver()
+        {
+            // Offline mode is kept across launches; every test run starts without it.
+            OfflineModeHandler.DisableOfflineMode();
+        }
+
+        public static readonly string RepositoryRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(AppDriver).Assembly.Location), "..", "..", "..", ".."));
         private readonly Thread _thread;
 
         private AppDriver(string[] args)
         {
             HostingWindow.Instance = null;
-            _thread = new Thread(() => typeof(MainFlow).Assembly.GetType("AlnoRel.Program")
-                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args }));
+            _thread = new Thread(() =>
+            {
+                // Mono's Windows Forms synchronization context posts through one control, made on
+                // the first thread that used it; a launch in a new process would make it anew.
+                RuntimeHelpers.RunClassConstructor(typeof(WindowsFormsSynchronizationContext).TypeHandle);
+                var invokeControl = new Control();
+                invokeControl.CreateControl();
+                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invokeControl);
+                RunMain(args);
+            });
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.Start();
         }
+
+        /// <summary>Program.Main, the program's entry point.</summary>
+        public static void RunMain(string[] args) => typeof(MainFlow).Assembly.GetType("AlnoRel.Program")
+            .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
 
         public static AppDriver Start(params string[] args)
         {
             var app = new AppDriver(args);
             WaitUntil(() => HostingWindow.Instance != null && HostingWindow.Instance.IsHandleCreated && app.Ui(() => HostingWindow.Instance.Visible), "the main window");
+            return app;
+        }
+
+        /// <summary>Starts with the device plugged in and waits for its firmware screen.</summary>
+        public static AppDriver StartWith(SimulatedDevice device)
+        {
+            Plug(device);
+            var app = Start();
+            app.WaitForTop<AlnoRel.UserControls.FirmwareUpdate>();
             return app;
         }
 
@@ -111,10 +140,19 @@ namespace UpdateHub.Tests
 
         public void Dispose()
         {
-            if (!Ended)
+            // Error dialogs that keep coming back are closed until the window can close.
+            for (var attempt = 0; attempt < 20 && !Ended; attempt++)
             {
-                try { Ui(() => Window.Close()); } catch (InvalidOperationException) { }
-                _thread.Join(TimeSpan.FromSeconds(30));
+                try
+                {
+                    Ui(() => Application.OpenForms.OfType<CustomMessageBox>().ToList().ForEach(dialog => dialog.Close()));
+                    Thread.Sleep(200);
+                    Ui(() => Window.Close());
+                }
+                catch (Exception e) when (e is InvalidOperationException || e is ObjectDisposedException)
+                {
+                }
+                _thread.Join(TimeSpan.FromSeconds(1));
             }
             var timer = (System.Timers.Timer)typeof(MainFlow).GetField("_timerCheckDevice", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             timer?.Stop();

@@ -11,6 +11,7 @@ server=$!
 trap 'kill $server' EXIT
 export MONO_IOMAP=all LD_PRELOAD="$here/../stubs/fontfix/bin/libfontfix.so"
 status=0
+cd "$here/bin"
 xvfb-run -a -s "-screen 0 1024x900x24" mono "$here/bin/Debug/net48/xunit.console.exe" \
     "$here/bin/Debug/net48/UpdateHub.Tests.dll" -noappdomain -xml "$here/bin/results.xml" "$@" || status=$?
 python3 - "$here/bin/results.xml" <<'PY'

@@ -1,0 +1,128 @@
+using System.IO;
+using System.Reflection;
+using AlnoRel;
+using AlnoRel.Helpers;
+using AlnoRel.UpdateFirmware;
+using AlnoRel.UpdateFirmware.Versions;
+using Device = AlnoRel.Device;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace UpdateHub.Tests
+{
+    /// <summary>The rules the firmware check and the update rest on.</summary>
+    public class RulesTests
+    {
+        private static void Connect(string name, string version, string version1 = null, string mode = "normal")
+        {
+            Device.Inst.IsBrokenAventho = false;
+            Device.Inst.SetDevice(new ProductDetails { ConnectedDevice = new ConnectedDevice { Name = name, Version = version, Version1 = version1, Mode = mode } });
+        }
+
+        private static ParseVersionFile CheckServerVersions(string name, string version, string version1 = null, bool expected = true)
+        {
+            var file = Path.Combine(AppDriver.RepositoryRoot, "stubs", "server", "Versions.json");
+            UpdateStorage.DevicesUpdates = JsonConvert.DeserializeObject<FirmwareUpdateJsonResult>(File.ReadAllText(file)).Devices;
+            Connect(name, version, version1);
+            var parser = ParseVersionFile.Instance;
+            Assert.Equal(expected, parser.CheckNewFirmwareAvailable(Device.Inst, true));
+            return parser;
+        }
+
+        [Fact]
+        public void FirmwareVersionsOrderByPartsAndCompareBuildsOnlyWhenBothHaveOne()
+        {
+            Assert.True(new FirmwareVersion("1.0.9") < new FirmwareVersion("1.0.10"));
+            Assert.True(new FirmwareVersion("1.1.0") > new FirmwareVersion("1.0.99"));
+            Assert.True(new FirmwareVersion("1.0.49") == new FirmwareVersion("1.0.49.7"));
+            Assert.True(new FirmwareVersion("1.0.49.1") < new FirmwareVersion("1.0.49.2"));
+            Assert.Equal("1.0.05", FirmwareVersion.FromString("1.0.5").ToString());
+            Assert.Equal("0.0.00", FirmwareVersion.FromString(null).ToString());
+        }
+
+        [Fact]
+        public void OldAmironFirmwareIsTreatedAsAventhoButServiceVersionIsNot()
+        {
+            try
+            {
+                Connect("Amiron wireless", "1.0.38");
+                Assert.Equal("Amiron wireless", Device.Inst.Name);
+                Connect("Amiron wireless", "1.0.40");
+                Assert.Equal("Aventho wireless", Device.Inst.Name);
+                Assert.True(Device.Inst.IsBrokenAventho);
+            }
+            finally
+            {
+                Device.Inst.IsBrokenAventho = false;
+            }
+        }
+
+        [Fact]
+        public void ManualDfuIsNeededOnlyForOldHeadphonesInNormalMode()
+        {
+            Connect("Xelento wireless", "1.0.60");
+            Assert.True(Device.Inst.NeedsManualDfuSetup());
+            Connect("Xelento wireless", "1.0.62");
+            Assert.False(Device.Inst.NeedsManualDfuSetup());
+            Connect("Xelento wireless", "1.0.60", mode: "dfu");
+            Assert.False(Device.Inst.NeedsManualDfuSetup());
+        }
+
+        [Fact]
+        public void CompatibleVersionsFormAChainInAscendingOrder()
+        {
+            var parser = CheckServerVersions("Amiron wireless", "1.0.56");
+            Assert.Equal("1.0.60", Device.Inst.NewFirmwareVersion.ToString());
+            Assert.Equal(2, parser.ItemCount);
+            Assert.Equal("/amiron/1.0.58/firmware.dfu", parser.GetNextFirmwareRelativePath());
+            Assert.Equal("/amiron/1.0.60/firmware.dfu", parser.GetNextFirmwareRelativePath());
+            Assert.Equal(0, parser.RemaingItems);
+            Assert.Equal("/amiron/1.0.60/notes_en.html", parser.GetReleaseNotesRelativePath());
+        }
+
+        [Fact]
+        public void NoCompatibleVersionMeansNoUpdate()
+        {
+            CheckServerVersions("Xelento wireless", "1.0.50", expected: false);
+        }
+
+        [Fact]
+        public void ServiceModeOffersOnlyTheNewestVersion()
+        {
+            var parser = CheckServerVersions("Amiron wireless", "1.0.38");
+            Assert.Equal(1, parser.ItemCount);
+            Assert.Equal("/amiron/1.0.60/firmware.dfu", parser.GetNextFirmwareRelativePath());
+        }
+
+        [Fact]
+        public void TwoChipDevicesGetOneListPerComponent()
+        {
+            var parser = CheckServerVersions("Phonum", "2.0.0", "1.0.0");
+            Assert.Equal("2.1.00", Device.Inst.NewFirmwareVersion.ToString());
+            Assert.Equal("1.1.00", Device.Inst.NewFirmwareVersion1.ToString());
+            Assert.Equal(1, parser.ItemCount);
+            Assert.Equal("/phonum/2.1.0/firmware.dfu", parser.GetNextFirmwareRelativePath("0", true));
+            Assert.Equal("/phonum/1.1.0/firmware.update", parser.GetNextFirmwareRelativePath("1"));
+        }
+
+        [Theory]
+        [InlineData(45, 19, 35, 66, 98)]
+        [InlineData(15, 45, 77, 87, 98)]
+        public void SecondChipUpdatesSplitTheProgressIntoBands(int pid, int main, int firstBoot, int second, int lastBoot)
+        {
+            Device.Inst.Pid = pid;
+            var updater = new DeviceUpdater(true);
+            var reported = 0;
+            updater.ProgressEvent += progress => reported = progress;
+            int Report(string band, object progress)
+            {
+                typeof(DeviceUpdater).GetMethod(band, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(updater, new[] { progress });
+                return reported;
+            }
+            Assert.Equal(main, Report("ReportCsrProgress", 60));
+            Assert.Equal(firstBoot, Report("ReportFirstStmProgress", 50.0));
+            Assert.Equal(second, Report("ReportStmProgress", 50));
+            Assert.Equal(lastBoot, Report("ReportLastStmProgress", 50.0));
+        }
+    }
+}
