@@ -94,6 +94,26 @@ namespace UpdateHub.Tests
 
         public string Text(object owner, string control) => Ui(() => Part<Control>(owner, control).Text);
 
+        /// <summary>From the firmware screen through the release notes to the install button.</summary>
+        public AlnoRel.UserControls.UpdateInfo OpenReleaseNotes(int seconds = 20)
+        {
+            var firmware = Screen<AlnoRel.UserControls.FirmwareUpdate>();
+            WaitUntil(() => Shows(firmware, "continueInstallationButton"), "the update offer");
+            Click(firmware, "continueInstallationButton");
+            WaitForTop<AlnoRel.UserControls.UpdateInfo>();
+            var notes = Screen<AlnoRel.UserControls.UpdateInfo>();
+            WaitUntil(() => Shows(notes, "instalationButton"), "the install button", seconds);
+            return notes;
+        }
+
+        /// <summary>Goes on from the firmware screen to the update screen.</summary>
+        public AlnoRel.UserControls.UpdateProcess Install(int seconds = 20)
+        {
+            Click(OpenReleaseNotes(seconds), "instalationButton");
+            WaitForTop<AlnoRel.UserControls.UpdateProcess>();
+            return Screen<AlnoRel.UserControls.UpdateProcess>();
+        }
+
         /// <summary>The error dialog, while it is open.</summary>
         public CustomMessageBox Dialog => Ui(() => Application.OpenForms.OfType<CustomMessageBox>().FirstOrDefault(f => f.Visible));
 

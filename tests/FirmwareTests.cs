@@ -17,21 +17,9 @@ namespace UpdateHub.Tests
             AppDriver.WaitUntil(() => app.Shows(firmware, "continueInstallationButton") && app.Text(firmware, "newFirmwareVersionLabel").Contains(version), "the offer of " + version);
         }
 
-        /// <summary>From the firmware screen through the release notes to the install button.</summary>
-        private static UpdateInfo OpenReleaseNotes(AppDriver app)
-        {
-            app.Click(app.Screen<FirmwareUpdate>(), "continueInstallationButton");
-            app.WaitForTop<UpdateInfo>();
-            var notes = app.Screen<UpdateInfo>();
-            AppDriver.WaitUntil(() => app.Shows(notes, "instalationButton"), "the install button", 40);
-            return notes;
-        }
-
         private static void Install(AppDriver app, string version)
         {
-            app.Click(OpenReleaseNotes(app), "instalationButton");
-            app.WaitForTop<UpdateScreen>();
-            var update = app.Screen<UpdateScreen>();
+            var update = app.Install(40);
             AppDriver.WaitUntil(() => app.Text(update, "titleUpdateLabel") == Resources.UpdateProcess_TitleUpdateLabelSucess, "the success screen", 150);
             Assert.Contains(version, app.Text(update, "updateInfoDetailLabel"));
             Assert.True(app.Shows(update, "closeButton"));
@@ -82,7 +70,7 @@ namespace UpdateHub.Tests
                 using (var app = AppDriver.StartWith(SimulatedDevice.Amiron()))
                 {
                     WaitForOffer(app, "1.0.60");
-                    OpenReleaseNotes(app);
+                    app.OpenReleaseNotes(40);
                     Assert.Contains("Änderungsinformationen 1.0.60", UpdateStorage.ReleaseNotes);
                     Assert.Equal("dfu", AppDriver.Plugged().Single().Mode);
 

@@ -59,17 +59,6 @@ namespace UpdateHub.Tests
             return loader;
         }
 
-        private static void Install(AppDriver app)
-        {
-            var firmware = app.Screen<FirmwareUpdate>();
-            AppDriver.WaitUntil(() => app.Shows(firmware, "continueInstallationButton"), "the update offer");
-            app.Click(firmware, "continueInstallationButton");
-            app.WaitForTop<UpdateInfo>();
-            AppDriver.WaitUntil(() => app.Shows(app.Screen<UpdateInfo>(), "instalationButton"), "the install button");
-            app.Click(app.Screen<UpdateInfo>(), "instalationButton");
-            app.WaitForTop<UpdateScreen>();
-        }
-
         private static void WaitForResult(AppDriver app, string title) =>
             AppDriver.WaitUntil(() => app.Text(app.Screen<UpdateScreen>(), "titleUpdateLabel") == title, title, 60);
 
@@ -95,7 +84,7 @@ namespace UpdateHub.Tests
 
                     AppDriver.Plug(SimulatedDevice.Space());
                     app.WaitForTop<FirmwareUpdate>();
-                    Install(app);
+                    app.Install();
                     Assert.Contains("Release notes 0.3.0", UpdateStorage.ReleaseNotes);
                     WaitForResult(app, Resources.UpdateProcess_TitleUpdateLabelSucess);
                     Assert.Equal("0.3.0", AppDriver.Plugged().Single().Version);
@@ -173,7 +162,7 @@ namespace UpdateHub.Tests
             {
                 using (var app = AppDriver.StartWith(SimulatedDevice.Space()))
                 {
-                    Install(app);
+                    app.Install();
                     var update = app.Screen<UpdateScreen>();
                     WaitForResult(app, Resources.UpdateProcess_TitleUpdateLabelFail);
                     Assert.Contains(Logger.LogsFolderPath, app.Text(update, "updateInfoDetailLabel"));
