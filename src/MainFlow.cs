@@ -81,8 +81,8 @@ namespace AlnoRel
         AlnoRel.UserControls.LoadOfflineMode _offlineModeLoader;
 
         /// <summary>
-        /// Runs with AutoReset false, so it fires once per start. Each tick must call
-        /// StartTimerTick again or polling stops.
+        /// Runs with AutoReset false, so it fires once per start. Each tick must start it
+        /// again or polling stops.
         /// </summary>
         static System.Timers.Timer _timerCheckDevice;
         /// <summary>
@@ -911,8 +911,9 @@ namespace AlnoRel
                 }
             }
 
-            // Re-arms the one-shot timer for the next poll.
-            StartTimerTick();
+            // Re-arms the one-shot timer for the next poll without clearing a stop asked for
+            // meanwhile, so the next tick sees it and stays stopped.
+            _timerCheckDevice.Start();
         }
 
         /// <summary>
@@ -933,14 +934,14 @@ namespace AlnoRel
                     topControl == _aboutScreen ||
                     topControl == null)
             {
-                StartTimerTick();
+                _timerCheckDevice.Start();
                 return;
             }
             else if (_productDetails?.ConnectedDevice == null)
             {
                 StartDeviceErrorHandling();
             }
-            StartTimerTick();
+            _timerCheckDevice.Start();
         }
 
         /// <summary>
