@@ -56,7 +56,9 @@ namespace UpdateHub.Tests
         public static AppDriver Start(params string[] args)
         {
             var app = new AppDriver(args);
-            WaitUntil(() => HostingWindow.Instance != null && HostingWindow.Instance.IsHandleCreated && app.Ui(() => HostingWindow.Instance.Visible), "the main window");
+            // Mono runs invoked calls while it still shows the window, so tests wait for Shown.
+            var shown = typeof(Form).GetField("shown_raised", BindingFlags.NonPublic | BindingFlags.Instance);
+            WaitUntil(() => HostingWindow.Instance != null && HostingWindow.Instance.IsHandleCreated && app.Ui(() => (bool)shown.GetValue(HostingWindow.Instance)), "the main window");
             return app;
         }
 
