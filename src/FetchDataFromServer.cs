@@ -109,8 +109,8 @@ namespace AlnoRel
             {
                 Logger.LogMessage("Download - parsing data", LogType.LogFile);
                 // If the request failed, reading Result throws, so the catch reports -1. The JSON
-                // is decoded with the system default code page.
-                string result = Encoding.Default.GetString(downloadData.Result);
+                // is decoded as UTF-8.
+                string result = Encoding.UTF8.GetString(downloadData.Result);
                 switch (_requestType)
                 {
                     case RequestType.JsonData:
@@ -119,7 +119,7 @@ namespace AlnoRel
                         UpdateStorage.DevicesUpdates = deserializedData?.Devices;
                         break;
                     case RequestType.ReleaseNoteData:
-                        // Release notes are decoded again from the raw bytes, this time as UTF-8.
+                        // Release notes are decoded again from the raw bytes, also as UTF-8.
                         result = Encoding.UTF8.GetString(downloadData.Result);
                         UpdateStorage.ReleaseNotes = result;
                         break;
@@ -138,7 +138,7 @@ namespace AlnoRel
 
         private void Wc_FileCompleted(object sender, AsyncCompletedEventArgs exception)
         {
-            Logger.LogMessage("Download - File downloaded with exception(if any): " + exception.ToString(), LogType.LogFile);
+            Logger.LogMessage("Download - File downloaded with exception(if any): " + exception.Error, LogType.LogFile);
             var responseStatus = exception.Error == null ? 0 : -1;
             _onDownloadFinished?.Invoke(responseStatus);
         }

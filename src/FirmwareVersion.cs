@@ -77,12 +77,8 @@ namespace AlnoRel
         {
             if (ver1.useBuildNumber && ver2.useBuildNumber)
             {
-                if (ver1._major * 4096 +
-                    ver1._minor * 256 +
-                    ver1._release * 16 + ver1._build <
-                    ver2._major * 4096 +
-                    ver2._minor * 256 +
-                    ver2._release * 16 + ver2._build)
+                if ((ver1._major, ver1._minor, ver1._release, ver1._build).CompareTo(
+                    (ver2._major, ver2._minor, ver2._release, ver2._build)) < 0)
                 {
                     return true;
                 }
@@ -90,10 +86,8 @@ namespace AlnoRel
             }
             else
             {
-                if (ver1._major * 4096 +
-                    ver1._minor * 256 + ver1._release <
-                    ver2._major * 4096 +
-                    ver2._minor * 256 + ver2._release)
+                if ((ver1._major, ver1._minor, ver1._release).CompareTo(
+                    (ver2._major, ver2._minor, ver2._release)) < 0)
                 {
                     return true;
                 }
@@ -102,16 +96,14 @@ namespace AlnoRel
         }
 
         /// <summary>
-        /// Uses the same weighting as the &lt; operator.
+        /// Compares part by part, as the &lt; operator does.
         /// </summary>
         public static bool operator >(FirmwareVersion ver1, FirmwareVersion ver2)
         {
             if (ver1.useBuildNumber && ver2.useBuildNumber)
             {
-                if (ver1._major * 4096 +
-                    ver1._minor * 256 + ver1._release * 16 + ver1._build >
-                    ver2._major * 4096 +
-                    ver2._minor * 256 + ver2._release * 16 + ver2._build)
+                if ((ver1._major, ver1._minor, ver1._release, ver1._build).CompareTo(
+                    (ver2._major, ver2._minor, ver2._release, ver2._build)) > 0)
                 {
                     return true;
                 }
@@ -119,10 +111,8 @@ namespace AlnoRel
             }
             else
             {
-                if (ver1._major * 4096 +
-                    ver1._minor * 256 + ver1._release >
-                    ver2._major * 4096 + ver2._minor *
-                    256 + ver2._release)
+                if ((ver1._major, ver1._minor, ver1._release).CompareTo(
+                    (ver2._major, ver2._minor, ver2._release)) > 0)
                 {
                     return true;
                 }
@@ -219,12 +209,11 @@ namespace AlnoRel
             return Equals((FirmwareVersion)obj);
         }
 
+        /// <summary>
+        /// Leaves out the build, as Equals may, so equal versions hash alike.
+        /// </summary>
         public override int GetHashCode()
         {
-            if (useBuildNumber)
-            {
-                return ((_major * 397 ^ _minor) * 397 ^ _release) * 397 ^ _build;
-            }
             return (_major * 397 ^ _minor) * 397 ^ _release;
         }
     }

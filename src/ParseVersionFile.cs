@@ -104,6 +104,11 @@ internal sealed class ParseVersionFile
         // reset flag is cleared so later calls reuse the cached list and keep the cursor position.
         if ((_upgradeFirmwareVersion is null || _upgradeFirmwareVersion.Length == 0 || _dfuReset) || refreshOnDeviceChange || isFirstCall)
         {
+            // A DFU reset starts the component-1 list anew too.
+            if (_dfuReset)
+            {
+                _upgradeFirmwareVersion1 = null;
+            }
             _upgradeFirmwareVersion = GetUpgradeFirmwareVersion(device.Version, device.Name);
             _dfuReset = false;
         }
@@ -315,9 +320,9 @@ internal sealed class ParseVersionFile
         if (_isServiceMode && deviceVersion is not null)
         {
             // A null ComponentNumber means the version applies to every component. Otherwise the
-            // component digit is matched with Contains.
+            // component digit is matched with Contains. No match offers nothing.
             var next = deviceVersion.FirstOrDefault(c => c.ComponentNumber == null || c.ComponentNumber.Contains(componentNumber));
-            return [next];
+            return next is null ? [] : [next];
         }
         // Ascending order puts the next step first, which the cursor in
         // GetNextFirmwareRelativePath depends on.
@@ -338,9 +343,9 @@ internal sealed class ParseVersionFile
                 var compatibleVersions = new List<Version>(versionsSearchedByCompatibleVersions);
                 // Extends the direct matches transitively. If 1.0 is installed, 1.1 lists 1.0 and
                 // 1.2 lists 1.1, both are returned. Except keeps each version in the list only
-                // once.
-                GetCompatibleVersions(devicesWithUpdates, devicesWithUpdates, compatibleVersions); // Get compatibilities for all versions.
-                return compatibleVersions.Where(c => c.ComponentNumber == null || c.ComponentNumber.Contains(componentNumber)).ToArray();
+                // once, and the list is sorted again so that it stays ascending.
+                GetCompatibleVersions(versionsSearchedByCompatibleVersions, devicesWithUpdates, compatibleVersions);
+                return compatibleVersions.Where(c => c.ComponentNumber == null || c.ComponentNumber.Contains(componentNumber)).OrderBy(v => new FirmwareVersion(v.VersionNumber)).ToArray();
             }
 
             Logger.LogMessage("PVF - device has no compatible updates", LogType.LogFile);

@@ -41,6 +41,12 @@ namespace AlnoRel
                 return LoadUpdatesResponse.LoadingAsyncServer;
             }
 
+            if (localUpdatesResult == LoadLocalVersionsResponse.LoadedLocalVersions ||
+                localUpdatesResult == LoadLocalVersionsResponse.LoadedOfflineMode)
+            {
+                return LoadUpdatesResponse.LoadedLocal;
+            }
+
             //failed to load local updates
             if (OfflineModeHandler.isOfflineMode == false)
             {
@@ -124,6 +130,7 @@ namespace AlnoRel
     enum LoadUpdatesResponse
     {
         LoadingAsyncServer,
+        LoadedLocal,
         FailedToLoadOfflineMode,
         FailedToLoadLocal
     };

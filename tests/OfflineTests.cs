@@ -212,6 +212,7 @@ namespace UpdateHub.Tests
                 localFile.SetValue(null, Path.Combine(Server, "testserver", "Versions.json"));
                 Assert.Equal(LoadLocalVersionsResponse.LoadedLocalVersions, UpdateStorage.LoadLocalUpdates());
                 Assert.Equal(new[] { "Amiron wireless" }, UpdateStorage.DevicesUpdates.Select(d => d.Name));
+                Assert.Equal(LoadUpdatesResponse.LoadedLocal, UpdateStorage.LoadUpdates());
 
                 localFile.SetValue(null, null);
                 Assert.Equal(LoadUpdatesResponse.LoadingAsyncServer, UpdateStorage.LoadUpdates());

@@ -93,14 +93,16 @@ namespace AlnoRel.Helpers
                 UnzipResult checkVersionResult = ReadVersionFromNewArchive(NewArchivePath);
                 if (checkVersionResult != UnzipResult.Success)
                 {
-                    // The version read left zipFile pointing at the new archive, so it is dropped
-                    // when that archive is rejected.
+                    // The version read left zipFile pointing at the new archive, so it is closed and
+                    // dropped when that archive is rejected.
+                    zipFile?.Dispose();
                     zipFile = null;
                     CleanUnzippingData();
                     return checkVersionResult;
                 }
 
                 Logger.LogMessage("OOM - Opening file at path: " + NewArchivePath);
+                zipFile?.Dispose();
                 zipFile = ZipFile.Read(NewArchivePath);
                 zipFile.Password = ZipPassword;
                 Logger.LogMessage("OOM - Done opening");
@@ -210,14 +212,15 @@ namespace AlnoRel.Helpers
         }
 
         /// <summary>
-        /// Reopens the archive on every call and replaces zipFile. A missing entry and a failure
-        /// both return "".
+        /// Reopens the archive on every call and replaces zipFile, closing the one it held. A
+        /// missing entry and a failure both return "".
         /// </summary>
         private static string ReadFileContentFromArchive(string relativeFilePath, string archivePath)
         {
             string text = "";
             try
             {
+                zipFile?.Dispose();
                 zipFile = ZipFile.Read(archivePath);
                 zipFile.Password = ZipPassword;
                 ZipEntry versionEntry = zipFile[relativeFilePath];
@@ -271,6 +274,7 @@ namespace AlnoRel.Helpers
         public static void DisableOfflineMode()
         {
             Logger.LogMessage("OOM - Disabling offline mode");
+            zipFile?.Dispose();
             zipFile = null;
             isOfflineMode = false;
             Version = "";
