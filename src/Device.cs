@@ -57,14 +57,14 @@ namespace AlnoRel
         }
         public void SetDevice(ProductDetails productDetails)
         {
-            // With null product details both versions become 0.0.00, which the Amiron check below
-            // treats as an unknown version.
-            Version = FirmwareVersion.FromString(productDetails?.ConnectedDevice.Version);
-            Version1 = FirmwareVersion.FromString(productDetails?.ConnectedDevice.Version1);
-            Name = productDetails?.ConnectedDevice.Name;
+            // With null product details, or details without a device, both versions become 0.0.00,
+            // which the Amiron check below treats as an unknown version.
+            Version = FirmwareVersion.FromString(productDetails?.ConnectedDevice?.Version);
+            Version1 = FirmwareVersion.FromString(productDetails?.ConnectedDevice?.Version1);
+            Name = productDetails?.ConnectedDevice?.Name;
             Pid = productDetails?.ConnectedDevice?.Pid ?? 0;
             // A missing mode counts as not in DFU.
-            IsInDfuMode = (productDetails?.ConnectedDevice.Mode ?? "") == "dfu";
+            IsInDfuMode = (productDetails?.ConnectedDevice?.Mode ?? "") == "dfu";
             FirmwareVersion isInFactoryFWVersion = new FirmwareVersion(1, 0, 49);
 
             // Amiron wireless devices with old firmware (except 1.0.38 and unknown version) are treated as Aventho wireless

@@ -451,6 +451,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         ShowUpdateDialogs(42);
+                        StartTimerTick();
                     }
                     else
                     {
@@ -462,6 +463,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         ShowUpdateDialogs(44);
+                        StartTimerTick();
                     }
                     else
                     {
@@ -473,6 +475,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         ShowUpdateDialogs(45);
+                        StartTimerTick();
                     }
                     else
                     {
@@ -484,6 +487,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         ShowUpdateDialogs(48);
+                        StartTimerTick();
                     }
                     else
                     {
@@ -495,6 +499,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         ShowUpdateDialogs(46);
+                        StartTimerTick();
                     }
                     else
                     {
@@ -506,6 +511,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         ShowUpdateDialogs(47);
+                        StartTimerTick();
                     }
                     else
                     {
@@ -968,6 +974,13 @@ namespace AlnoRel
                 if(_productDetails?.ConnectedDevice?.Mode == "normal")
                 {
                     bool res = UpdateFirmware.UpdateProcess.SetDeviceIntoUpdateMode(_productDetails.ConnectedDevice.Pid, false);
+                    //bot connection happend device disconnected we retry from beginning!
+                    if (res == false)
+                    {
+                        // The counter stays 0 and the pid is kept, so the next call sends the request again.
+                        _dfuCheckCount = 0;
+                        return false;
+                    }
                     //update to the dfu pid of the device
                     if (_productDetails.ConnectedDevice.Pid == 8)
                     {
@@ -990,11 +1003,6 @@ namespace AlnoRel
                         m_pid = 16;
                     }
 
-                    //bot connection happend device disconnected we retry from beginning!
-                    if (res == false)
-                    {
-                        _dfuCheckCount = 0;
-                    }
                     // The counter is 1 after the reboot request, so the next call takes the
                     // waiting path.
                     _dfuCheckCount++;

@@ -32,7 +32,7 @@ namespace AlnoRel
                         // Default cultures also apply to threads started later, such as background
                         // downloads, so they format and localise like the UI thread.
                         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture;
-                        CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture;
+                        CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentUICulture;
 
                         // A "Language" entry in the app config overrides the system culture;
                         // without the key the system culture stays.

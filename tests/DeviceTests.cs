@@ -39,6 +39,9 @@ namespace UpdateHub.Tests
                 app.Click(home, "btnSpace");
                 app.WaitForTop<FirmwareUpdate>();
                 AppDriver.WaitUntil(() => app.Text(app.Screen<FirmwareUpdate>(), "connectedWithLabel").Contains("SPACE"), "the chosen device");
+
+                AppDriver.Plug(SimulatedDevice.Phonum());
+                AppDriver.WaitUntil(() => app.Dialog != null, "the device error dialog");
             }
         }
 

@@ -151,6 +151,14 @@ namespace UpdateHub.Tests
             Assert.Equal("", parser.GetNextFirmwareRelativePath("1"));
         }
 
+        [Fact]
+        public void DetailsWithoutADeviceLeaveNoDevice()
+        {
+            Device.Inst.SetDevice(new ProductDetails { numberConnectedDevices = 0 });
+            Assert.Null(Device.Inst.Name);
+            Assert.Equal("0.0.00", Device.Inst.Version.ToString());
+        }
+
         [Theory]
         [InlineData(45, 19, 35, 66, 98)]
         [InlineData(15, 45, 77, 87, 98)]

@@ -49,6 +49,13 @@ namespace UpdateHub.Tests
             {
                 AppDriver.SetAppSetting("Language", null);
             }
+            // Without the setting, threads keep the UI culture, whatever the format culture is.
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+            using (var app = AppDriver.Start())
+            {
+                Assert.Equal("en-US", CultureInfo.DefaultThreadCurrentUICulture.Name);
+            }
         }
 
         [Fact]

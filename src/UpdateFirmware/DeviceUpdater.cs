@@ -303,7 +303,8 @@ namespace AlnoRel.UpdateFirmware
             }
 
             // Same pattern as the main chip: the tool runs on a worker task and its progress is
-            // polled here.
+            // polled here, and a failure from an earlier run is cleared first.
+            _stmFinishedInFailure = false;
             Task.Run(() =>
             {
                 PerformStmCopy();

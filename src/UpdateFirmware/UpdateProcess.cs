@@ -46,7 +46,7 @@ namespace AlnoRel.UpdateFirmware
         /// </summary>
         private static int RunExe(string path, string arguments)
         {
-            var exeProcess = new Process
+            using var exeProcess = new Process
             {
                 StartInfo = {
                     FileName               = Constants.FirmwareLocation + path,
@@ -72,7 +72,8 @@ namespace AlnoRel.UpdateFirmware
 
         /// <summary>
         /// Pids 42, 44, 46, 45, 48 and 47 need no mode switch and always return true. For other
-        /// pids a nonzero exit returns false, and success then waits 6 s for the DFU boot.
+        /// pids a nonzero exit returns false, and success then waits 6 s for the DFU boot when
+        /// asked to wait.
         /// </summary>
         internal static bool SetDeviceIntoUpdateMode(int pid, bool wait = true)
         {
@@ -108,9 +109,12 @@ namespace AlnoRel.UpdateFirmware
             if (RunExe(SetDfuModeExe, arguments) != 0)
                 return false;
 
-            Logger.LogMessage("UP - wait for dfu boot");
-            System.Threading.Thread.Sleep(6000);
-            Logger.LogMessage("UP - done wait for dfu boot");
+            if (wait)
+            {
+                Logger.LogMessage("UP - wait for dfu boot");
+                System.Threading.Thread.Sleep(6000);
+                Logger.LogMessage("UP - done wait for dfu boot");
+            }
             return true;
         }
 
@@ -258,7 +262,7 @@ namespace AlnoRel.UpdateFirmware
             CleanUpLogFiles();
 
             var arguments = pid != 0
-                ? $" -l \"{GetLogsRelativePath()}\"" + $" -d \"{Logger.CheckDeviceConnectionLogFilePath} \"" + $" -p {pid} -n"
+                ? $" -l \"{GetLogsRelativePath()}\"" + $" -d \"{Logger.CheckDeviceConnectionLogFilePath}\"" + $" -p {pid} -n"
                 : $" -l \"{GetLogsRelativePath()}\"" + $" -d \"{Logger.CheckDeviceConnectionLogFilePath}\"" + " -n";
 
             // When no device is found, the downloaded firmware files are deleted too and
