@@ -146,11 +146,11 @@ namespace AlnoRel
                     UpdateStorage.LoadUpdates();
                     downloadTestModeLabel.Text = @"Download Test Mode";
                     downloadTestModeLabel.Visible = true;
+                    // Only the chord is marked handled; with KeyPreview on, the form sees keys
+                    // first, and every other key goes on to the focused control.
+                    e.Handled = true;
                 }
             }
-            // Every key is marked handled. With KeyPreview on, the form sees keys first, so the
-            // focused control does not get them.
-            e.Handled = true;
         }
 
         protected override void Dispose(bool disposing)

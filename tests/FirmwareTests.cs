@@ -62,6 +62,30 @@ namespace UpdateHub.Tests
         }
 
         [Fact]
+        public void LocalVersionsFileIsReadWhenTheFirmwareScreenOpensWithoutAList()
+        {
+            var root = Constants.ServerRoot;
+            var localFile = typeof(Constants).GetField("VersionFilePath");
+            Constants.ServerRoot = "http://127.0.0.1:9";
+            AppDriver.Plug();
+            try
+            {
+                using (var app = AppDriver.Start())
+                {
+                    localFile.SetValue(null, System.IO.Path.Combine(AppDriver.RepositoryRoot, "stubs", "server", "Versions.json"));
+                    AppDriver.Plug(SimulatedDevice.Amiron());
+                    app.WaitForTop<FirmwareUpdate>();
+                    WaitForOffer(app, "1.0.60");
+                }
+            }
+            finally
+            {
+                Constants.ServerRoot = root;
+                localFile.SetValue(null, null);
+            }
+        }
+
+        [Fact]
         public void ReleaseNotesComeInTheUiLanguageAfterTheSwitchToDfu()
         {
             AppDriver.SetAppSetting("Language", "de");
@@ -150,8 +174,15 @@ namespace UpdateHub.Tests
             {
                 using (var app = AppDriver.Start())
                 {
-                    app.Ui(() => typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(app.Window, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.T | System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Alt | System.Windows.Forms.Keys.Shift) }));
+                    bool Press(System.Windows.Forms.Keys keys)
+                    {
+                        var args = new System.Windows.Forms.KeyEventArgs(keys);
+                        app.Ui(() => typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app.Window, new object[] { args }));
+                        return args.Handled;
+                    }
+                    // Other keys go on to the focused control.
+                    Assert.False(Press(System.Windows.Forms.Keys.Left));
+                    Assert.True(Press(System.Windows.Forms.Keys.T | System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Alt | System.Windows.Forms.Keys.Shift));
                     Assert.True(app.Shows(app.Window, "downloadTestModeLabel"));
                     Assert.True(MainFlow.IsDownloadTestModeActive());
                     Assert.Equal(Constants.ServerRootTestServer, Constants.ServerRoot);

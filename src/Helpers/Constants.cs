@@ -47,7 +47,7 @@ namespace AlnoRel.Helpers
         public const int RobotoRegularFont = 16;
         public const int NetworkIssueFromUpdateProcess = 17;
         public const int NetworkIssueFromFirmwareUpdate = 18;
-        public const int OfflineModeIssueFromFirmwareUpdate = 29;
+        public const int OfflineModeIssueFromFirmwareUpdate = 37;
         public const int UpdateProcessFailure = 19;
         public const int AboutScreen = 20;
         public const int StartPhonumStep2 = 21;

@@ -10,7 +10,7 @@ namespace AlnoRel.Helpers
             // Null, empty or non-numeric input gives "?" instead of throwing.
             if (!long.TryParse(str, out epoch)) return "?";
             var timestamp = DateTimeOffset.FromUnixTimeSeconds(epoch);
-            return timestamp.DateTime.ToLocalTime().ToString("y.M.d.h.m");
+            return timestamp.DateTime.ToLocalTime().ToString("yyyy.M.d.H.m");
         }
     }
 }

@@ -66,14 +66,14 @@ namespace AlnoRel.Helpers
             {
                 var dataLength = fontBytes.Length;
                 // AddMemoryFont takes a pointer, so the font bytes are copied to unmanaged memory
-                // first.
+                // first. The collection reads that memory as long as it lives, which is as long as
+                // the program, so it is not freed.
                 var data = Marshal.AllocCoTaskMem(dataLength);
 
                 Marshal.Copy(fontBytes, 0, data, dataLength);
                 PrivateFontCollection fontCollection = new PrivateFontCollection();
                 fontCollection.AddMemoryFont(data, dataLength);
                 _fontCollections.Add(fontCollection);
-                Marshal.FreeCoTaskMem(data);
 
                 return fontCollection.Families[0];
             }

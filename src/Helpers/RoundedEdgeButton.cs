@@ -10,7 +10,7 @@ namespace AlnoRel.Helpers
     internal sealed class RoundedEdgeButton : Button
     {
         public int BorderSize;
-        public Color BorderColor = Color.FromArgb(2062547);
+        public Color BorderColor = Color.FromArgb(255, Color.FromArgb(2062547));
         private int _top;//start position of border
         private int _left;
         private int _right;
@@ -30,8 +30,8 @@ namespace AlnoRel.Helpers
             base.OnPaint(pevent);
 
             //outer edge
-            Pen edgePen = new Pen(BorderColor);
-            GraphicsPath edgePath = new GraphicsPath();
+            using Pen edgePen = new Pen(BorderColor);
+            using GraphicsPath edgePath = new GraphicsPath();
             _top = 1;//width of outline
             _left = 1;
             _right = this.Width - 1;
@@ -48,8 +48,8 @@ namespace AlnoRel.Helpers
             pevent.Graphics.DrawPath(edgePen, edgePath);
 
             //inner edge
-            Pen innerEdgePen = new Pen(BorderColor, BorderSize);
-            GraphicsPath innerEdgePath = new GraphicsPath();
+            using Pen innerEdgePen = new Pen(BorderColor, BorderSize);
+            using GraphicsPath innerEdgePath = new GraphicsPath();
 
             innerEdgePath.AddArc(_left + 1 + 1, _top + 1, 10, 10, 180, 100);
             innerEdgePath.AddArc(_right - 10 - 1 - 2, _top + 1, 10, 10, 270, 90);

@@ -28,7 +28,7 @@ namespace AlnoRel.UserControls
         private readonly MainFlow.DialogDelegate _firmwareUpdateDelegate;
         private readonly Helpers.FontStyle _fontStyle;
 
-        private Device _deviceInstance;
+        private Device _deviceInstance = Device.Inst;
 
         /// <summary>
         /// When true, responses do not change the UI directly. They restart the spinner timer, and

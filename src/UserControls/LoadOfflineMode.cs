@@ -289,10 +289,10 @@ namespace AlnoRel.UserControls
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 // Launch failures are only logged. The user sees no message.
-                Logger.LogMessage($"failed to start process for {e.Link?.ToString()}. error: {e.ToString()}", LogType.LogFile);
+                Logger.LogMessage($"failed to start process for {e.Link?.ToString()}. error: {ex}", LogType.LogFile);
             }
         }
     }

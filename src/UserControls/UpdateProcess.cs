@@ -636,9 +636,9 @@ namespace AlnoRel.UserControls
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                Logger.LogMessage("failed to start process for " + e.Link + ". error: " + e, LogType.LogFile);
+                Logger.LogMessage("failed to start process for " + e.Link + ". error: " + ex, LogType.LogFile);
             }
         }
 
