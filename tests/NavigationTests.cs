@@ -35,6 +35,17 @@ namespace UpdateHub.Tests
                 app.WaitForTop<DeviceInfoConnect>();
                 var connect = app.Screen<DeviceInfoConnect>();
                 Assert.Equal(Resources.DeviceInfoConnect_SpeakerHeadline, app.Text(connect, "deviceInfoConnectTitle"));
+                // The continue button is drawn with its outline.
+                var (outline, edge) = app.Ui(() =>
+                {
+                    var button = AppDriver.Part<AlnoRel.Helpers.RoundedEdgeButton>(connect, "continueButton");
+                    using (var image = new System.Drawing.Bitmap(button.Width, button.Height))
+                    {
+                        button.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, button.Width, button.Height));
+                        return (button.BorderColor.ToArgb(), image.GetPixel(button.Width / 2, 1).ToArgb());
+                    }
+                });
+                Assert.Equal(outline, edge);
 
                 app.Click(connect, "continueButton");
                 app.WaitForTop<DeviceInfoConnectStep2>();
