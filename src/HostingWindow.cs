@@ -81,8 +81,8 @@ namespace AlnoRel
 
         private void HostingWindow_Load(object sender, EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(logoLabel, 9, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(backButton, 10, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(logoLabel, 9, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(backButton, 10, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
             // Fixed positions override the layout from the resources and are applied after the
             // fonts are set.
             logo.Left = 155;

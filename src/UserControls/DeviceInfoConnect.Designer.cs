@@ -105,9 +105,9 @@ namespace AlnoRel.UserControls
 
         private void DeviceInfoConnect_Load(object sender, EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(this.deviceInfoConnectTitle, 16, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(this.infoTextLabel, 14, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(this.continueButton, 11, System.Drawing.FontStyle.Bold, 15);
+            _fontStyle.AllocateFontToControl(this.deviceInfoConnectTitle, 16, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(this.infoTextLabel, 14, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(this.continueButton, 11, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
         }
 
         private void ContinueButton_Click(object sender, EventArgs e)

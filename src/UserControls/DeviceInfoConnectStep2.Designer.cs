@@ -42,8 +42,8 @@ namespace AlnoRel.UserControls
 
         private void DeviceInfoConnectStep2_Load(object sender, System.EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(deviceInfoConnectTitle, 20, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(infoTextLabel, 14, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(deviceInfoConnectTitle, 20, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(infoTextLabel, 14, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
         }
 
         protected override void Dispose(bool disposing)

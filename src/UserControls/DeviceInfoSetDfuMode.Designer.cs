@@ -44,9 +44,9 @@ namespace AlnoRel.UserControls
 
         private void DeviceInfoSetDfuMode_Load(object sender, System.EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(StartViewHeaderTitleLabel, 20, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(infoTextLabel, 13, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(dfuLabel2xClick, 13, System.Drawing.FontStyle.Bold, 15);
+            _fontStyle.AllocateFontToControl(StartViewHeaderTitleLabel, 20, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(infoTextLabel, 13, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(dfuLabel2xClick, 13, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
         }
 
         protected override void Dispose(bool disposing)

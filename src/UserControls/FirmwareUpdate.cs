@@ -70,14 +70,14 @@ namespace AlnoRel.UserControls
 
         private void FirmwareUpdate_Load(object sender, EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(firmwareHeaderLabel, 18f, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(newFirmwareHeaderLabel, 18f, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(connectedWithLabel, 11f, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(currentFirmwareVersionLabel, 11f, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(newFirmwareVersionLabel, 11f, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(continueInstallationButton, 12f, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(closeButton, 12f, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(checkForUpdateButton, 12f, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(firmwareHeaderLabel, 18f, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(newFirmwareHeaderLabel, 18f, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(connectedWithLabel, 11f, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(currentFirmwareVersionLabel, 11f, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(newFirmwareVersionLabel, 11f, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(continueInstallationButton, 12f, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(closeButton, 12f, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(checkForUpdateButton, 12f, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
 
             Height = 660;
             headphoneImage.Height = 270;

@@ -175,20 +175,20 @@ namespace AlnoRel.UserControls
         /// </summary>
         private void HomeScreen_Load(object sender, EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(startViewHeaderTitleLabel, 20, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(informationLabel, 14, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(startViewHeaderTitleLabel, 20, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(informationLabel, 14, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
 
-            _fontStyle.AllocateFontToControl(btnAventhoWireless, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnXelentoWireless, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnAmironWireless, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnLagoonAnc, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnPhonum, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnSpace, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnSpaceDongle, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnSpacePro, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnMMX200, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnMMX170, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(btnLLDongle, 11, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(btnAventhoWireless, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnXelentoWireless, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnAmironWireless, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnLagoonAnc, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnPhonum, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnSpace, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnSpaceDongle, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnSpacePro, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnMMX200, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnMMX170, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(btnLLDongle, 11, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
 
             btnMMX170.Visible = false;
         }

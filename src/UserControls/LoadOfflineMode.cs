@@ -49,11 +49,11 @@ namespace AlnoRel.UserControls
 
         private void LoadOfflineMode_Load(object sender, EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(titleHeaderLabel, 20, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(infoTextLabel, 14, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(titleHeaderLabel, 20, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(infoTextLabel, 14, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
  
-            _fontStyle.AllocateFontToControl(instalationButton, 12, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(cancelUpdateButton, 12, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(instalationButton, 12, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(cancelUpdateButton, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
         }
 
         private void UnzipFile()

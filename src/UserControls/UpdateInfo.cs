@@ -97,10 +97,10 @@ namespace AlnoRel.UserControls
 
         private void UpdateInfo_Load(object sender, EventArgs e) 
         {
-            _fontStyle.AllocateFontToControl(titleHeaderLabel, 20f, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(infoTextLabel, 14f, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(instalationButton, 12f, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(cancelUpdateButton, 12f, System.Drawing.FontStyle.Regular, 16);
+            _fontStyle.AllocateFontToControl(titleHeaderLabel, 20f, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(infoTextLabel, 14f, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(instalationButton, 12f, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(cancelUpdateButton, 12f, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
 
         }
 

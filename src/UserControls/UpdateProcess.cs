@@ -92,13 +92,13 @@ namespace AlnoRel.UserControls
 
         private void UpdateProcess_Load(object sender, EventArgs e)
         {
-            _fontStyle.AllocateFontToControl(titleUpdateLabel, 20, System.Drawing.FontStyle.Bold, 14);
-            _fontStyle.AllocateFontToControl(infoTextLabel, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(updateInfoDetailLabel, 12, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(updateVersionLabel, 10, System.Drawing.FontStyle.Regular, 16);
-            _fontStyle.AllocateFontToControl(informationLabel, 10, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(closeButton, 12, System.Drawing.FontStyle.Bold, 15);
-            _fontStyle.AllocateFontToControl(retryInstallerButton, 12, System.Drawing.FontStyle.Bold, 15);
+            _fontStyle.AllocateFontToControl(titleUpdateLabel, 20, System.Drawing.FontStyle.Bold, Constants.MontBoldFont);
+            _fontStyle.AllocateFontToControl(infoTextLabel, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(updateInfoDetailLabel, 12, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(updateVersionLabel, 10, System.Drawing.FontStyle.Regular, Constants.RobotoRegularFont);
+            _fontStyle.AllocateFontToControl(informationLabel, 10, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(closeButton, 12, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
+            _fontStyle.AllocateFontToControl(retryInstallerButton, 12, System.Drawing.FontStyle.Bold, Constants.RobotoBoldFont);
         }
 
         public void StartUpdateProcess()
