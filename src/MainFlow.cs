@@ -334,7 +334,7 @@ namespace AlnoRel
                     // of showing connect instructions.
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(8);
+                        ShowUpdateDialogs(Constants.AMIRON_PID);
                         StartTimerTick();
                     }
                     else
@@ -346,7 +346,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceAventho:
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(6);
+                        ShowUpdateDialogs(Constants.AVENTHO_PID);
                         StartTimerTick();
                     }
                     else
@@ -358,7 +358,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceXelento:
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(10);
+                        ShowUpdateDialogs(Constants.XELENTO_PID);
                         StartTimerTick();
                     }
                     else
@@ -370,7 +370,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceAerworxUsbC:
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(37);
+                        ShowUpdateDialogs(Constants.LAGOON_PID);
                         StartTimerTick();
                     }
                     else
@@ -383,7 +383,7 @@ namespace AlnoRel
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
                         //user wants to update the phonum and finds the multiple connected devices popup
-                        if (_productDetails?.ConnectedDevice.Pid != 15 && _productDetails?.ConnectedDevice.Pid != 16)
+                        if (_productDetails?.ConnectedDevice.Pid != Constants.PHONUM_PID && _productDetails?.ConnectedDevice.Pid != Constants.PHONUM_DFU_PID)
                         {
                             // Reached only when the connected device's pid is neither 15 nor 16. A
                             // tile tag of -1 means no pid was found for the button.
@@ -400,7 +400,7 @@ namespace AlnoRel
 
                                 // Only pid 16 jumps straight to the firmware screen here; the same
                                 // screen checks as the timer apply.
-                                if (btnPid == 16)
+                                if (btnPid == Constants.PHONUM_DFU_PID)
                                 {
                                     if (FindTopControl() == _offlineModeLoader)
                                     {
@@ -426,14 +426,14 @@ namespace AlnoRel
                             else
                             {
                                 // Falls back to the multi-device handling with pid 15.
-                                ShowUpdateDialogs(15);
+                                ShowUpdateDialogs(Constants.PHONUM_PID);
                                 StartTimerTick();
                             }
                         }
                         //phonum not found in multiple connected devices
                         else
                         {
-                            ShowUpdateDialogs(15);
+                            ShowUpdateDialogs(Constants.PHONUM_PID);
                             StartTimerTick();
                         }
                     }
@@ -450,7 +450,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceSpaceUsb: //Space Usb
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(42);
+                        ShowUpdateDialogs(Constants.SPACE_PID);
                         StartTimerTick();
                     }
                     else
@@ -462,7 +462,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceSpaceUsbPro: //Space Usb Pro
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(44);
+                        ShowUpdateDialogs(Constants.SPACE_PRO_PID);
                         StartTimerTick();
                     }
                     else
@@ -474,7 +474,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDevicemmx200: //mmx200
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(45);
+                        ShowUpdateDialogs(Constants.MMX200_PID);
                         StartTimerTick();
                     }
                     else
@@ -486,7 +486,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDevicemmx170: //mmx170
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(48);
+                        ShowUpdateDialogs(Constants.MMX170_PID);
                         StartTimerTick();
                     }
                     else
@@ -498,7 +498,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceSpaceDongle: //gh3_spaceDongle
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(46);
+                        ShowUpdateDialogs(Constants.SPACEDongle_PID);
                         StartTimerTick();
                     }
                     else
@@ -510,7 +510,7 @@ namespace AlnoRel
                 case DialogResults.ChooseDeviceLadioluxDongle: // Ladiolux Dongle support
                     if (_productDetails?.numberConnectedDevices > 1)
                     {
-                        ShowUpdateDialogs(47);
+                        ShowUpdateDialogs(Constants.LLDongle_PID);
                         StartTimerTick();
                     }
                     else
@@ -523,22 +523,22 @@ namespace AlnoRel
                 #region "dfu connect"
                 case DialogResults.ChooseDfuConnectDeviceSpaceUsb:
                     // Fixing m_pid makes the following polls look for this device only.
-                    m_pid = 42;
+                    m_pid = Constants.SPACE_PID;
                     _deviceInfoConnectStep2.UpdateImage("SPACE");
                     StartDeviceInfoConnectStep2();
                     break;
                 case DialogResults.ChooseDfuConnectDeviceSpaceUsbPro:
-                    m_pid = 44;
+                    m_pid = Constants.SPACE_PRO_PID;
                     _deviceInfoConnectStep2.UpdateImage("SPACE PRO");
                     StartDeviceInfoConnectStep2();
                     break;
                 case DialogResults.ChooseDfuConnectDevicemmx200:
-                    m_pid = 45;
+                    m_pid = Constants.MMX200_PID;
                     _deviceInfoConnectStep2.UpdateImage("MMX 200");
                     StartDeviceInfoConnectStep2();
                     break;
                 case DialogResults.ChooseDfuConnectDevicemmx170:
-                    m_pid = 48;
+                    m_pid = Constants.MMX170_PID;
                     _deviceInfoConnectStep2.UpdateImage("MMX 170");
                     StartDeviceInfoConnectStep2();
                     break;
@@ -982,25 +982,25 @@ namespace AlnoRel
                         return false;
                     }
                     //update to the dfu pid of the device
-                    if (_productDetails.ConnectedDevice.Pid == 8)
+                    if (_productDetails.ConnectedDevice.Pid == Constants.AMIRON_PID)
                     {
-                        m_pid = 7;
+                        m_pid = Constants.AMIRON_DFU_PID;
                     }
-                    else if (_productDetails.ConnectedDevice.Pid == 6)
+                    else if (_productDetails.ConnectedDevice.Pid == Constants.AVENTHO_PID)
                     {
-                        m_pid = 5;
+                        m_pid = Constants.AVENTHO_DFU_PID;
                     }
-                    else if (_productDetails.ConnectedDevice.Pid == 10)
+                    else if (_productDetails.ConnectedDevice.Pid == Constants.XELENTO_PID)
                     {
-                        m_pid = 9;
+                        m_pid = Constants.XELENTO_DFU_PID;
                     }
-                    else if (_productDetails.ConnectedDevice.Pid == 37)
+                    else if (_productDetails.ConnectedDevice.Pid == Constants.LAGOON_PID)
                     {
-                        m_pid = 36;
+                        m_pid = Constants.LAGOON_DFU_PID;
                     }
-                    else if (_productDetails.ConnectedDevice.Pid == 15)
+                    else if (_productDetails.ConnectedDevice.Pid == Constants.PHONUM_PID)
                     {
-                        m_pid = 16;
+                        m_pid = Constants.PHONUM_DFU_PID;
                     }
 
                     // The counter is 1 after the reboot request, so the next call takes the
@@ -1025,7 +1025,7 @@ namespace AlnoRel
                 Logger.LogMessage("MF - device is in dfu wait for dfu boot", LogType.LogFile);
                 // After a requested reboot, dfu mode is given 6 s to finish booting. This blocks
                 // the timer thread, and since the timer is one-shot no other tick runs meanwhile.
-                System.Threading.Thread.Sleep(6000);
+                System.Threading.Thread.Sleep(Constants.WaitTimeAfterSetDeviceIntoDfu);
                 Logger.LogMessage("MF - done wait for dfu boot", LogType.LogFile);
                 return true;
             }

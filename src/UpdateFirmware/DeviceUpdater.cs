@@ -60,28 +60,28 @@ namespace AlnoRel.UpdateFirmware
 
             // Listed pids are queried by pid, and any other pid is queried without a filter. This
             // runs on the caller's thread, before the background task starts.
-            ProductDetails productDetails = Device.Inst.Pid == 42
-                ? UpdateProcess.CheckDeviceConnection(42)
-                : Device.Inst.Pid == 44
-                    ? UpdateProcess.CheckDeviceConnection(44)
-                    : Device.Inst.Pid == 46
-                        ? UpdateProcess.CheckDeviceConnection(46)
-                        : Device.Inst.Pid == 45
-                            ? UpdateProcess.CheckDeviceConnection(45)
-                            : Device.Inst.Pid == 48
-                                ? UpdateProcess.CheckDeviceConnection(48)
-                                : Device.Inst.Pid == 47
-                                    ? UpdateProcess.CheckDeviceConnection(47)
-                                    : Device.Inst.Pid == 7
-                                        ? UpdateProcess.CheckDeviceConnection(7)
-                                        : Device.Inst.Pid == 5
-                                            ? UpdateProcess.CheckDeviceConnection(5)
-                                            : Device.Inst.Pid == 9
-                                                ? UpdateProcess.CheckDeviceConnection(9)
-                                                : Device.Inst.Pid == 36
-                                                    ? UpdateProcess.CheckDeviceConnection(36)
-                                                    : Device.Inst.Pid == 16
-                                                        ? UpdateProcess.CheckDeviceConnection(16)
+            ProductDetails productDetails = Device.Inst.Pid == Constants.SPACE_PID
+                ? UpdateProcess.CheckDeviceConnection(Constants.SPACE_PID)
+                : Device.Inst.Pid == Constants.SPACE_PRO_PID
+                    ? UpdateProcess.CheckDeviceConnection(Constants.SPACE_PRO_PID)
+                    : Device.Inst.Pid == Constants.SPACEDongle_PID
+                        ? UpdateProcess.CheckDeviceConnection(Constants.SPACEDongle_PID)
+                        : Device.Inst.Pid == Constants.MMX200_PID
+                            ? UpdateProcess.CheckDeviceConnection(Constants.MMX200_PID)
+                            : Device.Inst.Pid == Constants.MMX170_PID
+                                ? UpdateProcess.CheckDeviceConnection(Constants.MMX170_PID)
+                                : Device.Inst.Pid == Constants.LLDongle_PID
+                                    ? UpdateProcess.CheckDeviceConnection(Constants.LLDongle_PID)
+                                    : Device.Inst.Pid == Constants.AMIRON_DFU_PID
+                                        ? UpdateProcess.CheckDeviceConnection(Constants.AMIRON_DFU_PID)
+                                        : Device.Inst.Pid == Constants.AVENTHO_DFU_PID
+                                            ? UpdateProcess.CheckDeviceConnection(Constants.AVENTHO_DFU_PID)
+                                            : Device.Inst.Pid == Constants.XELENTO_DFU_PID
+                                                ? UpdateProcess.CheckDeviceConnection(Constants.XELENTO_DFU_PID)
+                                                : Device.Inst.Pid == Constants.LAGOON_DFU_PID
+                                                    ? UpdateProcess.CheckDeviceConnection(Constants.LAGOON_DFU_PID)
+                                                    : Device.Inst.Pid == Constants.PHONUM_DFU_PID
+                                                        ? UpdateProcess.CheckDeviceConnection(Constants.PHONUM_DFU_PID)
                                                         : UpdateProcess.CheckDeviceConnection();
 
             Task.Run(() =>
@@ -139,12 +139,12 @@ namespace AlnoRel.UpdateFirmware
 
         private bool TransferCsrUpdateOnDevice()
         {
-            if (Device.Inst.Pid == 42 ||
-                Device.Inst.Pid == 44 ||
-                Device.Inst.Pid == 46 ||
-                Device.Inst.Pid == 45 ||
-                Device.Inst.Pid == 48 ||
-                Device.Inst.Pid == 47)
+            if (Device.Inst.Pid == Constants.SPACE_PID ||
+                Device.Inst.Pid == Constants.SPACE_PRO_PID ||
+                Device.Inst.Pid == Constants.SPACEDongle_PID ||
+                Device.Inst.Pid == Constants.MMX200_PID ||
+                Device.Inst.Pid == Constants.MMX170_PID ||
+                Device.Inst.Pid == Constants.LLDongle_PID)
             {
                 Logger.LogMessage("DU - start actions update");
             }
@@ -163,12 +163,12 @@ namespace AlnoRel.UpdateFirmware
             {
                 var ret = UpdateProcess.PerformUpdate(Device.Inst.Pid);
                 _csrFinishedInFailure = ret != 0;
-                if (Device.Inst.Pid == 42 ||
-                    Device.Inst.Pid == 44 ||
-                    Device.Inst.Pid == 46 ||
-                    Device.Inst.Pid == 45 ||
-                    Device.Inst.Pid == 48 ||
-                    Device.Inst.Pid == 47)
+                if (Device.Inst.Pid == Constants.SPACE_PID ||
+                    Device.Inst.Pid == Constants.SPACE_PRO_PID ||
+                    Device.Inst.Pid == Constants.SPACEDongle_PID ||
+                    Device.Inst.Pid == Constants.MMX200_PID ||
+                    Device.Inst.Pid == Constants.MMX170_PID ||
+                    Device.Inst.Pid == Constants.LLDongle_PID)
                 {
                     Logger.LogMessage("DU - actions exe finished");
                 }
@@ -219,12 +219,12 @@ namespace AlnoRel.UpdateFirmware
                 if (errorLevel != null)
                     _errorCode = errorLevel ?? 99;
 
-                if (Device.Inst.Pid == 42 ||
-                    Device.Inst.Pid == 44 ||
-                    Device.Inst.Pid == 46 ||
-                    Device.Inst.Pid == 45 ||
-                    Device.Inst.Pid == 48 ||
-                    Device.Inst.Pid == 47)
+                if (Device.Inst.Pid == Constants.SPACE_PID ||
+                    Device.Inst.Pid == Constants.SPACE_PRO_PID ||
+                    Device.Inst.Pid == Constants.SPACEDongle_PID ||
+                    Device.Inst.Pid == Constants.MMX200_PID ||
+                    Device.Inst.Pid == Constants.MMX170_PID ||
+                    Device.Inst.Pid == Constants.LLDongle_PID)
                 {
                     Logger.LogMessage("DU - actions update finished in error");
                 }
@@ -235,12 +235,12 @@ namespace AlnoRel.UpdateFirmware
                 return false;
             }
 
-            if (Device.Inst.Pid == 42 ||
-                Device.Inst.Pid == 44 ||
-                Device.Inst.Pid == 46 ||
-                Device.Inst.Pid == 45 ||
-                Device.Inst.Pid == 48 ||
-                Device.Inst.Pid == 47)
+            if (Device.Inst.Pid == Constants.SPACE_PID ||
+                Device.Inst.Pid == Constants.SPACE_PRO_PID ||
+                Device.Inst.Pid == Constants.SPACEDongle_PID ||
+                Device.Inst.Pid == Constants.MMX200_PID ||
+                Device.Inst.Pid == Constants.MMX170_PID ||
+                Device.Inst.Pid == Constants.LLDongle_PID)
             {
                 Logger.LogMessage("DU - actions update finished reaching 100%");
             }
@@ -258,7 +258,7 @@ namespace AlnoRel.UpdateFirmware
         /// </summary>
         private void ReportCsrProgress(int progress)
         {
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 ProgressEvent?.Invoke(!_isStmUpdate ? progress : (int)(0.33 * progress));
             }
@@ -270,7 +270,7 @@ namespace AlnoRel.UpdateFirmware
 
         private void StartStmProcess()
         {
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 Logger.LogMessage("DU - start DSP update");
             }
@@ -281,7 +281,7 @@ namespace AlnoRel.UpdateFirmware
 
             Logger.LogMessage("DU - waiting for device to turn on");
 
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 // Waits an extra 12 s on pid 45 before polling for the device to come back.
                 System.Threading.Thread.Sleep(MMX200RestartTimeActionsChip);
@@ -321,7 +321,7 @@ namespace AlnoRel.UpdateFirmware
                 return;
             }
 
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 Logger.LogMessage("DU - failed at DSP update");
             }
@@ -335,7 +335,7 @@ namespace AlnoRel.UpdateFirmware
 
         private void PerformStmCopy()
         {
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 Logger.LogMessage("DU - start DSP update");
             }
@@ -363,10 +363,10 @@ namespace AlnoRel.UpdateFirmware
         {
             // Pids 15 and 16 are both queried as 15. The device counts as ready only in normal
             // mode.
-            var deviceDetails = Device.Inst.Pid == 15 || Device.Inst.Pid == 16
-                ? UpdateProcess.CheckDeviceConnection(15)
-                : Device.Inst.Pid == 45
-                    ? UpdateProcess.CheckDeviceConnection(45)
+            var deviceDetails = Device.Inst.Pid == Constants.PHONUM_PID || Device.Inst.Pid == Constants.PHONUM_DFU_PID
+                ? UpdateProcess.CheckDeviceConnection(Constants.PHONUM_PID)
+                : Device.Inst.Pid == Constants.MMX200_PID
+                    ? UpdateProcess.CheckDeviceConnection(Constants.MMX200_PID)
                     : UpdateProcess.CheckDeviceConnection();
 
             if (deviceDetails?.ConnectedDevice == null)
@@ -420,7 +420,7 @@ namespace AlnoRel.UpdateFirmware
         /// </summary>
         private void ReportFirstStmProgress(double progress)
         {
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 ProgressEvent?.Invoke((int)((progress * 4 / 100) + 33));
             }
@@ -432,7 +432,7 @@ namespace AlnoRel.UpdateFirmware
 
         private void ReportStmProgress(int progress)
         {
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 ProgressEvent?.Invoke((int)((progress * 59.0 / 100) + 33 + 4));
             }
@@ -444,7 +444,7 @@ namespace AlnoRel.UpdateFirmware
 
         private void ReportLastStmProgress(double progress)
         {
-            if (Device.Inst.Pid == 45)
+            if (Device.Inst.Pid == Constants.MMX200_PID)
             {
                 ProgressEvent?.Invoke((int)((progress * 4 / 100) + 33 + 4 + 59));
             }

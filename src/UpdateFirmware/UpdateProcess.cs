@@ -77,28 +77,28 @@ namespace AlnoRel.UpdateFirmware
         /// </summary>
         internal static bool SetDeviceIntoUpdateMode(int pid, bool wait = true)
         {
-            if (pid == 42)
+            if (pid == Constants.SPACE_PID)
             {
                 return true;
             }
 
-            if (pid == 44)
+            if (pid == Constants.SPACE_PRO_PID)
             {
                 return true;
             }
-            if (pid == 46)
+            if (pid == Constants.SPACEDongle_PID)
             {
                 return true;
             }
-            if (pid == 45)
+            if (pid == Constants.MMX200_PID)
             {
                 return true;
             }
-            if (pid == 48)
+            if (pid == Constants.MMX170_PID)
             {
                 return true;
             }
-            if (pid == 47)
+            if (pid == Constants.LLDongle_PID)
             {
                 return true;
             }
@@ -112,7 +112,7 @@ namespace AlnoRel.UpdateFirmware
             if (wait)
             {
                 Logger.LogMessage("UP - wait for dfu boot");
-                System.Threading.Thread.Sleep(6000);
+                System.Threading.Thread.Sleep(Constants.WaitTimeAfterSetDeviceIntoDfu);
                 Logger.LogMessage("UP - done wait for dfu boot");
             }
             return true;
@@ -124,12 +124,12 @@ namespace AlnoRel.UpdateFirmware
             // 100 % or error.
             CleanUpUpdateLogFile();
 
-            if (pid == 42 ||
-                pid == 44 ||
-                pid == 46 ||
-                pid == 45 ||
-                pid == 48 ||
-                pid == 47)
+            if (pid == Constants.SPACE_PID ||
+                pid == Constants.SPACE_PRO_PID ||
+                pid == Constants.SPACEDongle_PID ||
+                pid == Constants.MMX200_PID ||
+                pid == Constants.MMX170_PID ||
+                pid == Constants.LLDongle_PID)
             {
                 Logger.LogMessage($"UP - perform actions update for {pid}");
 
@@ -170,7 +170,7 @@ namespace AlnoRel.UpdateFirmware
             CleanUpUpdateLogFile();
 
             // Pid 45's second chip is flashed with the actions tool, using the DSP image.
-            if (pid == 45)
+            if (pid == Constants.MMX200_PID)
             {
                 Logger.LogMessage($"UP - perform DSP update for {pid}");
 

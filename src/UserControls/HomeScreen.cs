@@ -214,67 +214,67 @@ namespace AlnoRel.UserControls
             btnSpaceDongle.BackColor = Color.Transparent;
             btnSpacePro.BackColor = Color.Transparent;
 
-            if (pidList.Contains(Convert.ToString(42)))
+            if (pidList.Contains(Constants.SPACE_PID.ToString()))
             {                
                 btnSpace.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(44)))
+            if (pidList.Contains(Constants.SPACE_PRO_PID.ToString()))
             {                
                 btnSpacePro.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(46)))
+            if (pidList.Contains(Constants.SPACEDongle_PID.ToString()))
             {                
                 btnSpaceDongle.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(45)))
+            if (pidList.Contains(Constants.MMX200_PID.ToString()))
             {                
                 btnMMX200.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(48)))
+            if (pidList.Contains(Constants.MMX170_PID.ToString()))
             {                
                 btnMMX170.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(47)))
+            if (pidList.Contains(Constants.LLDongle_PID.ToString()))
             {                
                 btnLLDongle.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(8)))
+            if (pidList.Contains(Constants.AMIRON_PID.ToString()))
             {                
                 btnAmironWireless.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(6)))
+            if (pidList.Contains(Constants.AVENTHO_PID.ToString()))
             {                
                 btnAventhoWireless.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(10)))
+            if (pidList.Contains(Constants.XELENTO_PID.ToString()))
             {                
                 btnXelentoWireless.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(37)))
+            if (pidList.Contains(Constants.LAGOON_PID.ToString()))
             {                
                 btnLagoonAnc.BackColor = Color.Honeydew;
             }
 
-            if (pidList.Contains(Convert.ToString(15)))
+            if (pidList.Contains(Constants.PHONUM_PID.ToString()))
             {                
                 btnPhonum.BackColor = Color.Honeydew;
-                btnPhonum.Tag = Convert.ToUInt16(15);
+                btnPhonum.Tag = Constants.PHONUM_PID;
             }
             // Checked after 15, so when both PIDs are present the tag ends as 16. The tag is never
             // cleared, so it keeps the last PID seen.
-            if (pidList.Contains(Convert.ToString(16)))
+            if (pidList.Contains(Constants.PHONUM_DFU_PID.ToString()))
             {                
                 btnPhonum.BackColor = Color.Honeydew;
-                btnPhonum.Tag = Convert.ToUInt16(16); ;
+                btnPhonum.Tag = Constants.PHONUM_DFU_PID;
             }
         }
 
