@@ -228,7 +228,7 @@ namespace AlnoRel.UserControls
             _isNetworkError = true;
             _hasServerResponse = true;
 
-            // The first failure to start reports the error with code 17 and marks the next attempt
+            // The first failure to start reports the network error and marks the next attempt
             // as a retry. A failure on a retry re-checks through the timer instead.
             if (_isRetryFromNetworkError)
             {
@@ -238,7 +238,7 @@ namespace AlnoRel.UserControls
             {
                 StopSpinner();
                 _isRetryFromNetworkError = true;
-                _updateInfoDelegate(17);
+                _updateInfoDelegate((int)MainFlow.DialogResults.UpdateInfoNetworkIssue);
             }
         }
 
@@ -326,7 +326,7 @@ namespace AlnoRel.UserControls
             }
 
             // Ready once a response has arrived and the device either is in update mode or needs
-            // none. A network error is still reported with code 17 after the spinner stops.
+            // none. A network error is still reported after the spinner stops.
             if (_hasServerResponse)
             {
                 if (IsDeviceInDfu || !NeedsDfu)
@@ -334,7 +334,7 @@ namespace AlnoRel.UserControls
                     StopSpinner();
                     if (_isNetworkError)
                     {
-                        _updateInfoDelegate(17);
+                        _updateInfoDelegate((int)MainFlow.DialogResults.UpdateInfoNetworkIssue);
                     }
                 }
             }
@@ -360,13 +360,13 @@ namespace AlnoRel.UserControls
         private void CancelUpdateButtonLabel_Click(object sender, EventArgs e)
         {
             StopSpinner();
-            _updateInfoDelegate(10);
+            _updateInfoDelegate(Constants.UpdateUcCancel);
         }
 
         private void InstallationButton_Click(object sender, EventArgs e)
         {
             StopSpinner();
-            _updateInfoDelegate(9);
+            _updateInfoDelegate(Constants.UpdateUcInstall);
         }
 
         private void UpdateInfo_MouseEnter(object sender, EventArgs e)

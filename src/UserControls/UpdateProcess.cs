@@ -305,14 +305,14 @@ namespace AlnoRel.UserControls
                     break;
 
                 case FirmwareDownloadResponse.NetworkError:
-                    _updateProcessDelegate.Invoke(17);
+                    _updateProcessDelegate.Invoke(Constants.NetworkIssueFromUpdateProcess);
                     break;
             }
         }
 
         private void UpdateFirmwareOnDevice()
         {
-            _updateProcessDelegate.Invoke(22);
+            _updateProcessDelegate.Invoke(Constants.UpdateProcessStarted);
             _deviceUpdater = new DeviceUpdater(_isDeviceWithStm);
             _deviceUpdater.ProgressEvent += DeviceUpdaterOnProgressEvent;
             _deviceUpdater.StatusEvent += DeviceUpdaterOnStatusEvent;
@@ -321,7 +321,7 @@ namespace AlnoRel.UserControls
         
         /// <summary>
         /// On success with images left, the device must reach DFU before the next download starts.
-        /// If it doesn't, progress and LastIndex go back to 0 and IsDfuReset is set before code 7
+        /// If it doesn't, progress and LastIndex go back to 0 and IsDfuReset is set before DeviceNotConnected
         /// is handed to the delegate. On failure the device list is logged and the error screen
         /// shows errorCode.
         /// </summary>
@@ -335,7 +335,7 @@ namespace AlnoRel.UserControls
 
                     if (CheckDfu()== true)
                     {
-                        _updateProcessDelegate.Invoke(22);
+                        _updateProcessDelegate.Invoke(Constants.UpdateProcessStarted);
                         DownloadFirmware();
                         return;
                     }
@@ -344,7 +344,7 @@ namespace AlnoRel.UserControls
                         _savedProgres = 0;
                         _parseVersionFile.IsDfuReset = true;
                         _parseVersionFile.LastIndex = 0;
-                        _updateProcessDelegate.Invoke(7);
+                        _updateProcessDelegate.Invoke((int)MainFlow.DialogResults.DeviceNotConnected);
                     }
                 }
                 else
@@ -498,7 +498,7 @@ namespace AlnoRel.UserControls
             finalResultPictureBox.Image = Resources.icon_cross_white_2x;
             finalResultPictureBox.BackColor = System.Drawing.Color.FromArgb(218, 38, 38);
             finalResultPictureBox.Show();
-            _updateProcessDelegate.Invoke(19);
+            _updateProcessDelegate.Invoke(Constants.UpdateProcessFailure);
         }
 
         private void ShowSuccess()
@@ -556,7 +556,7 @@ namespace AlnoRel.UserControls
                 ? System.Drawing.Color.FromArgb(0, 211, 39)
                 : System.Drawing.Color.FromArgb(6, 176, 37);
             finalResultPictureBox.Show();
-            _updateProcessDelegate.Invoke(11);
+            _updateProcessDelegate.Invoke(Constants.UpdateUcSuccessTerminated);
         }
         
         /// <summary>
@@ -573,7 +573,7 @@ namespace AlnoRel.UserControls
             finalResultPictureBox.Hide();
             _parseVersionFile.LastIndex = _parseVersionFile.LastIndex;
 
-            _updateProcessDelegate.Invoke(12);
+            _updateProcessDelegate.Invoke(Constants.UpdateProcessRetry);
         }
 
         private void UpdateProcess_MouseEnter(object sender, EventArgs e)
