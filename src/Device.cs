@@ -16,7 +16,7 @@ namespace AlnoRel
         public bool IsBrokenAventho;
         public string Name;
         public int Pid;
-        public string ErroDeviceName;
+        public string ErrorDeviceName;
         public FirmwareVersion Version;
         public FirmwareVersion Version1;
         public FirmwareVersion NewFirmwareVersion;
@@ -49,7 +49,7 @@ namespace AlnoRel
         {
             Name = string.Empty;
             Pid = 0;
-            ErroDeviceName = string.Empty;
+            ErrorDeviceName = string.Empty;
             Version = new FirmwareVersion(0, 0, 0);
             Version1 = new FirmwareVersion(0, 0, 0);
             NewFirmwareVersion = new FirmwareVersion(0, 0, 0);

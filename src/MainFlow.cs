@@ -49,7 +49,7 @@ namespace AlnoRel
             NavigateToNextPage = Constants.HomeScreen,
             NavigateToAboutPage = Constants.AboutScreen,
             NavigateToOfflineModeView = Constants.LoadOfflineFiles,
-            Offlinemodeldisabled = Constants.DisableOfflineMode,
+            OfflineModeDisabled = Constants.DisableOfflineMode,
             LoadOfflineModeOk = Constants.OfflineModeLoaded,
             LoadOfflineModeErr = Constants.OfflineModeNotLoaded,
             UpdateOfflineStatus = Constants.OfflineModeStatusChanged,
@@ -57,7 +57,7 @@ namespace AlnoRel
             ContinueInstallationDfuConnected = Constants.DeviceInfoConnectDfuHeadphone,
             FirmwareUpdateNetworkIssue = Constants.NetworkIssueFromFirmwareUpdate,
             LoadOfflineMode = Constants.OfflineModeIssueFromFirmwareUpdate,
-            ContinueInsatllationFromRelaseNotes = Constants.UpdateUcInstall,
+            ContinueInstallationFromReleaseNotes = Constants.UpdateUcInstall,
             CancelInstallation = Constants.UpdateUcCancel,
             UpdateInfoNetworkIssue = Constants.NetworkIssueFromUpdateProcess,
             DeviceNotConnected = Constants.DeviceInfoConnectDfuHeadphone,
@@ -619,7 +619,7 @@ namespace AlnoRel
                     StopTimerTick();
                     StartOfflineModeHandling(OfflineHandlingMode.Enable);
                     break;
-                case DialogResults.Offlinemodeldisabled:
+                case DialogResults.OfflineModeDisabled:
                     StopTimerTick();
                     StartOfflineModeHandling(OfflineHandlingMode.Disable);
                     break;
@@ -685,7 +685,7 @@ namespace AlnoRel
                         {
                             // The update process is restarted on the UI thread in retry mode after
                             // the dialog.
-                            _updateProcess.RetrayFlow = true;
+                            _updateProcess.RetryFlow = true;
                             _updateProcess.Invoke((MethodInvoker)_updateProcess.StartUpdateProcess);
                         }
                     }
@@ -721,7 +721,7 @@ namespace AlnoRel
                     _updateInfo.NeedsDfu = false;
                     StartDeviceInfoSetDfuMode();
                     break;
-                case DialogResults.ContinueInsatllationFromRelaseNotes:
+                case DialogResults.ContinueInstallationFromReleaseNotes:
                     Logger.LogMessage("MF - release notes continue", LogType.LogFile);
 
                     // The internet check is skipped in offline mode. The update process is started
@@ -1089,7 +1089,7 @@ namespace AlnoRel
             StartHomeScreen();
             _dfuCheckCount = 0;
             _updateProcess.Progress = 0;
-            _updateProcess.RetrayFlow = false;
+            _updateProcess.RetryFlow = false;
         }
 
         private void UpdateOfflineModeStatus()

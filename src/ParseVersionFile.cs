@@ -24,7 +24,7 @@ internal sealed class ParseVersionFile
     private Version[] _upgradeFirmwareVersion;
     private Version[] _upgradeFirmwareVersion1;
 
-    private int _remaningItems;
+    private int _remainingItems;
     private int _lastIndex;
     private int _itCount;
 
@@ -54,7 +54,7 @@ internal sealed class ParseVersionFile
         }
     }
 
-    public int RemaingItems => _remaningItems;
+    public int RemainingItems => _remainingItems;
 
     public int ItemCount => _itCount;
 
@@ -82,7 +82,7 @@ internal sealed class ParseVersionFile
 
     private ParseVersionFile()
     {
-        _itCount = _lastIndex = _remaningItems = 0;
+        _itCount = _lastIndex = _remainingItems = 0;
         _isServiceMode = false;
     }
 
@@ -94,7 +94,7 @@ internal sealed class ParseVersionFile
         {
             _deviceName = device.Name;
             refreshOnDeviceChange = true;
-            _itCount = _lastIndex = _remaningItems = 0;
+            _itCount = _lastIndex = _remainingItems = 0;
             _upgradeFirmwareVersion1 = null;
             // Service mode is decided only on the first call or a device change, and it stays
             // until then.
@@ -156,7 +156,7 @@ internal sealed class ParseVersionFile
                 return newFirmwareAvailable;
             }
             // The item count follows component 1's list, not component 0's.
-            _itCount = _remaningItems = _upgradeFirmwareVersion1.Length;
+            _itCount = _remainingItems = _upgradeFirmwareVersion1.Length;
         }
         else if (device.Name == "MMX 200")
         {
@@ -191,7 +191,7 @@ internal sealed class ParseVersionFile
             {
                 return newFirmwareAvailable;
             }
-            _itCount = _remaningItems = _upgradeFirmwareVersion1.Length;
+            _itCount = _remainingItems = _upgradeFirmwareVersion1.Length;
             if (device.Name == "MMX 200")
             {
                 // For this device, service mode is re-decided from the newest target versions,
@@ -216,12 +216,12 @@ internal sealed class ParseVersionFile
             {
                 return newFirmwareAvailable;
             }
-            _itCount = _remaningItems = _upgradeFirmwareVersion.Length;
+            _itCount = _remainingItems = _upgradeFirmwareVersion.Length;
         }
         else
         {
             device.NewFirmwareVersion = new FirmwareVersion(_upgradeFirmwareVersion.LastOrDefault()?.VersionNumber);
-            _itCount = _remaningItems = _upgradeFirmwareVersion.Length;
+            _itCount = _remainingItems = _upgradeFirmwareVersion.Length;
         }
 
         return true;
@@ -248,7 +248,7 @@ internal sealed class ParseVersionFile
                 // A Phonum call reads the current entry without advancing, so repeated calls
                 // return the same file until a non-Phonum call moves on.
                 var next = isPhonumCall ? _upgradeFirmwareVersion[_lastIndex] : _upgradeFirmwareVersion[_lastIndex++];
-                _remaningItems = _upgradeFirmwareVersion.Length - _lastIndex;
+                _remainingItems = _upgradeFirmwareVersion.Length - _lastIndex;
                 // Whether a release note exists in the UI language also picks the language of the
                 // firmware file. With no matching note, the file is looked up under "en".
                 if (next?.ReleaseNotePath?.FirstOrDefault(x => x.LanguageCode == language)?.FilePath is null)
@@ -269,7 +269,7 @@ internal sealed class ParseVersionFile
             if (_lastIndex < _upgradeFirmwareVersion1.Length)
             {
                 var next = _upgradeFirmwareVersion1[_lastIndex++];
-                _remaningItems = _upgradeFirmwareVersion1.Length - _lastIndex;
+                _remainingItems = _upgradeFirmwareVersion1.Length - _lastIndex;
                 if (next?.ReleaseNotePath?.FirstOrDefault(x => x.LanguageCode == language)?.FilePath is null)
                 {
                     language = DefaultCultureInfo;

@@ -100,7 +100,7 @@ namespace UpdateHub.Tests
             Assert.Equal(2, parser.ItemCount);
             Assert.Equal("/amiron/1.0.58/firmware.dfu", parser.GetNextFirmwareRelativePath());
             Assert.Equal("/amiron/1.0.60/firmware.dfu", parser.GetNextFirmwareRelativePath());
-            Assert.Equal(0, parser.RemaingItems);
+            Assert.Equal(0, parser.RemainingItems);
             Assert.Equal("/amiron/1.0.60/notes_en.html", parser.GetReleaseNotesRelativePath());
         }
 
@@ -111,7 +111,7 @@ namespace UpdateHub.Tests
                 "Amiron wireless", "1.0.56");
             Assert.Equal("1.0.62", Device.Inst.NewFirmwareVersion.ToString());
             Assert.Equal(new[] { "1.0.58", "1.0.60", "1.0.62" }, Enumerable.Range(0, 3).Select(i => parser.GetNextFirmwareRelativePath()));
-            Assert.Equal(0, parser.RemaingItems);
+            Assert.Equal(0, parser.RemainingItems);
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace AlnoRel.Helpers
         //Device Names
         public const string AventhoWirelessName = "Aventho wireless";
         /// <summary>
-        /// Device.Inst.Name and ErroDeviceName are compared to these with ==, so each must equal
+        /// Device.Inst.Name and ErrorDeviceName are compared to these with ==, so each must equal
         /// the reported name exactly, including case and spaces.
         /// </summary>
         public const string XelentoWirelessName = "Xelento wireless";

@@ -44,27 +44,27 @@ namespace AlnoRel.Helpers
             _customMessageBox.Location = hostingWindowLocation;
             _customMessageBox.restartButton.Text = Properties.Resources.DeviceConnectivityError_Button;
             // Any name not listed here, MMX 200 and MMX 170 included, gets the generic wording.
-            if (Device.Inst.ErroDeviceName == Constants.PhonumName)
+            if (Device.Inst.ErrorDeviceName == Constants.PhonumName)
             {
                 _customMessageBox.informationLabel.Text = Properties.Resources.DeviceConnectivityError_Description_Phonum;
                 _customMessageBox.titleLabel.Text = Properties.Resources.DeviceConnectivityError_Title_Phonum;
             }
-            else if (Device.Inst.ErroDeviceName == Constants.SpaceName)
+            else if (Device.Inst.ErrorDeviceName == Constants.SpaceName)
             {
                 _customMessageBox.informationLabel.Text = Properties.Resources.DeviceConnectivityError_Description_Space;
                 _customMessageBox.titleLabel.Text = Properties.Resources.DeviceConnectivityError_Title_Space;
             }
-            else if (Device.Inst.ErroDeviceName == Constants.SpaceProName)
+            else if (Device.Inst.ErrorDeviceName == Constants.SpaceProName)
             {
                 _customMessageBox.informationLabel.Text = Properties.Resources.DeviceConnectivityError_Description_SpacePro;
                 _customMessageBox.titleLabel.Text = Properties.Resources.DeviceConnectivityError_Title_SpacePro;
             }
-            else if (Device.Inst.ErroDeviceName == Constants.SpaceDongleName)
+            else if (Device.Inst.ErrorDeviceName == Constants.SpaceDongleName)
             {
                 _customMessageBox.informationLabel.Text = Properties.Resources.DeviceConnectivityError_Description_SpaceDongle;
                 _customMessageBox.titleLabel.Text = Properties.Resources.DeviceConnectivityError_Title_SpaceDongle;
             }
-            else if (Device.Inst.ErroDeviceName == Constants.LLDongleName)
+            else if (Device.Inst.ErrorDeviceName == Constants.LLDongleName)
             {
                 _customMessageBox.informationLabel.Text = Properties.Resources.DeviceConnectivityError_Description_LLDongle;
                 _customMessageBox.titleLabel.Text = Properties.Resources.DeviceConnectivityError_Title_LLDongle;

@@ -8,7 +8,7 @@ namespace AlnoRel.Helpers
     /// </summary>
     internal class FirmwareFileGetter
     {
-        private readonly FirmwareDelegate _firmwareAquireFinished;
+        private readonly FirmwareDelegate _firmwareAcquireFinished;
 
         private ParseVersionFile _parseVersionFile;
         private FetchDataFromServer _dfuFirmwareFile;
@@ -17,7 +17,7 @@ namespace AlnoRel.Helpers
         public FirmwareFileGetter(ParseVersionFile versionParser, FirmwareDelegate firmwareDelegate)
         {
             _parseVersionFile = versionParser;
-            _firmwareAquireFinished = firmwareDelegate;
+            _firmwareAcquireFinished = firmwareDelegate;
         }
 
         /// <summary>
@@ -42,11 +42,11 @@ namespace AlnoRel.Helpers
                 if (!GetLocalActions())
                 {
                     Logger.LogMessage("FGG -Failed to copy actions file ", LogType.LogFile);
-                    _firmwareAquireFinished(FirmwareDownloadResponse.UnzipFailure);
+                    _firmwareAcquireFinished(FirmwareDownloadResponse.UnzipFailure);
                     return;
                 }
                 Logger.LogMessage("FGG - actions copied", LogType.LogFile);
-                _firmwareAquireFinished(FirmwareDownloadResponse.Success);
+                _firmwareAcquireFinished(FirmwareDownloadResponse.Success);
             }
             else
             {
@@ -54,7 +54,7 @@ namespace AlnoRel.Helpers
                 if (!GetLocalCsr())
                 {
                     Logger.LogMessage("FGG -Failed to copy csr file ", LogType.LogFile);
-                    _firmwareAquireFinished(FirmwareDownloadResponse.UnzipFailure);
+                    _firmwareAcquireFinished(FirmwareDownloadResponse.UnzipFailure);
                     return;
                 }
 
@@ -65,18 +65,18 @@ namespace AlnoRel.Helpers
                     if (GetLocalStm())
                     {
                         Logger.LogMessage("FGG - stm file succesfully copied ", LogType.LogFile);
-                        _firmwareAquireFinished(FirmwareDownloadResponse.Success);
+                        _firmwareAcquireFinished(FirmwareDownloadResponse.Success);
                     }
                     else
                     {
                         Logger.LogMessage("FGG - failed to copy stm file", LogType.LogFile);
-                        _firmwareAquireFinished(FirmwareDownloadResponse.UnzipFailure);
+                        _firmwareAcquireFinished(FirmwareDownloadResponse.UnzipFailure);
                     }
                 }
                 else
                 {
                     Logger.LogMessage("FGG - csr copied", LogType.LogFile);
-                    _firmwareAquireFinished(FirmwareDownloadResponse.Success);
+                    _firmwareAcquireFinished(FirmwareDownloadResponse.Success);
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace AlnoRel.Helpers
             // A false return is reported here as NetworkError.
             if (!_dfuFirmwareFile.Download())
             {
-                _firmwareAquireFinished(FirmwareDownloadResponse.NetworkError);
+                _firmwareAcquireFinished(FirmwareDownloadResponse.NetworkError);
             }
         }
 
@@ -130,7 +130,7 @@ namespace AlnoRel.Helpers
         {
             if (error != 0)
             {
-                _firmwareAquireFinished(FirmwareDownloadResponse.NetworkError);
+                _firmwareAcquireFinished(FirmwareDownloadResponse.NetworkError);
                 return;
             }
 
@@ -144,7 +144,7 @@ namespace AlnoRel.Helpers
 
                 if (!_stmFirmwareFile.Download())
                 {
-                    _firmwareAquireFinished(FirmwareDownloadResponse.NetworkError);
+                    _firmwareAcquireFinished(FirmwareDownloadResponse.NetworkError);
                     return;
                 }
             }
@@ -158,13 +158,13 @@ namespace AlnoRel.Helpers
                     StmDownloadDelegate, destination);
                 if (!_stmFirmwareFile.Download())
                 {
-                    _firmwareAquireFinished(FirmwareDownloadResponse.NetworkError);
+                    _firmwareAcquireFinished(FirmwareDownloadResponse.NetworkError);
                     return;
                 }
             }
             else
             {
-                _firmwareAquireFinished(FirmwareDownloadResponse.Success);
+                _firmwareAcquireFinished(FirmwareDownloadResponse.Success);
             }
         }
 
@@ -172,10 +172,10 @@ namespace AlnoRel.Helpers
         {
             if (error != 0)
             {
-                _firmwareAquireFinished(FirmwareDownloadResponse.NetworkError);
+                _firmwareAcquireFinished(FirmwareDownloadResponse.NetworkError);
                 return;
             }
-            _firmwareAquireFinished(FirmwareDownloadResponse.Success);
+            _firmwareAcquireFinished(FirmwareDownloadResponse.Success);
         }
     }
 }

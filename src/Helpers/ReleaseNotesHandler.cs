@@ -5,7 +5,7 @@ namespace AlnoRel.Helpers
 {
     internal static class ReleaseNotesHandler
     {
-        internal static string GetNotAvaialableReleaseNotes()
+        internal static string GetNotAvailableReleaseNotes()
         {
             var culture = Thread.CurrentThread.CurrentUICulture.Name;
 

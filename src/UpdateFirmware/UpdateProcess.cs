@@ -304,7 +304,7 @@ namespace AlnoRel.UpdateFirmware
                 }
 
                 Device.Inst.SetDevice(productDetails);
-                Device.Inst.ErroDeviceName = Device.Inst.Name;
+                Device.Inst.ErrorDeviceName = Device.Inst.Name;
                 return productDetails;
             }
 

@@ -125,14 +125,14 @@ namespace AlnoRel.UserControls
                     break;
                 case LoadLocalVersionsResponse.LoadedLocalVersions:
                     Logger.LogMessage("Firmware Update Screen - read versions file from local updates", LogType.LogFile);
-                    DownloadVersionXmlDelegate(0);
+                    DownloadVersionJsonDelegate(0);
                     break;
                 case LoadLocalVersionsResponse.LoadedOfflineMode:
                     Logger.LogMessage("Firmware Update Screen - read versions file from offline mode", LogType.LogFile);
-                    DownloadVersionXmlDelegate(0);
+                    DownloadVersionJsonDelegate(0);
                     break;
                 case LoadLocalVersionsResponse.FailedToLoadLocal:
-                    DownloadVersionXmlDelegate(-1);
+                    DownloadVersionJsonDelegate(-1);
                     break;
                 case LoadLocalVersionsResponse.FailedToLoadOfflineMode:
                     // This path gets no delegate callback, so the failure flag is set here before
@@ -149,10 +149,10 @@ namespace AlnoRel.UserControls
 
             var download = new FetchDataFromServer(Constants.ServerRoot + "/Versions.json",
                 FetchDataFromServer.RequestType.JsonData,
-                DownloadVersionXmlDelegate, null);
+                DownloadVersionJsonDelegate, null);
 
             // A false return is treated as a failure here. Otherwise the result comes back through
-            // DownloadVersionXmlDelegate.
+            // DownloadVersionJsonDelegate.
             if (!download.Download())
             {
                 _isResponseStatus = false;
@@ -165,7 +165,7 @@ namespace AlnoRel.UserControls
         /// It does not download the image, this will happen when selecting the Update
         /// </summary>
         /// <param name="error">The status of the response</param>
-        private void DownloadVersionXmlDelegate(int error)
+        private void DownloadVersionJsonDelegate(int error)
         {
             // Only 0 counts as success. Any other code, such as the -1 from a failed local load,
             // counts as failure.
@@ -425,7 +425,7 @@ namespace AlnoRel.UserControls
         /// The interval is 1000 ms, so the outcome appears 3 ticks later, about 3 s after the last
         /// start or restart.
         /// </summary>
-        private void Timer1_Tick(object sender, EventArgs e)
+        private void CheckForUpdatesTimer_Tick(object sender, EventArgs e)
         {
             _ticks++;
             // Uses == rather than >=, which relies on _ticks being reset on every start and stop.
@@ -553,7 +553,7 @@ namespace AlnoRel.UserControls
            // checkForUpdatesTimer
            // 
            this.checkForUpdatesTimer.Interval = 1000;
-           this.checkForUpdatesTimer.Tick += new System.EventHandler(this.Timer1_Tick);
+           this.checkForUpdatesTimer.Tick += new System.EventHandler(this.CheckForUpdatesTimer_Tick);
            // 
            // checkForUpdateButton
            // 

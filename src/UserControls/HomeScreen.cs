@@ -195,7 +195,7 @@ namespace AlnoRel.UserControls
 
         private void disableOfflineModeButton_Click(object sender, EventArgs e)
         {
-            _startDialog((int)DialogResults.Offlinemodeldisabled);
+            _startDialog((int)DialogResults.OfflineModeDisabled);
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace AlnoRel.UserControls
 
         private void DisplayDefaultReleaseNotes()
         {
-            webBrowserReleaseNotes.DocumentText = UpdateStorage.ReleaseNotes ?? ReleaseNotesHandler.GetNotAvaialableReleaseNotes();
+            webBrowserReleaseNotes.DocumentText = UpdateStorage.ReleaseNotes ?? ReleaseNotesHandler.GetNotAvailableReleaseNotes();
         }
 
         private void DisplayReleaseNotes()
@@ -213,7 +213,7 @@ namespace AlnoRel.UserControls
             string releaseURL = releaseRelativePath == string.Empty ? "" : Constants.ServerRoot + releaseRelativePath;
             
             _releaseNoteRequest = new FetchDataFromServer(releaseURL, FetchDataFromServer.RequestType.ReleaseNoteData,
-                DownloadVersionJsonDelegate, null);
+                DownloadReleaseNotesDelegate, null);
             
             if (!_releaseNoteRequest.Download())
             {              
@@ -242,7 +242,7 @@ namespace AlnoRel.UserControls
             }
         }
 
-        private void DownloadVersionJsonDelegate(int error)
+        private void DownloadReleaseNotesDelegate(int error)
         {
             // Any nonzero error counts as a network error. The retry flag follows it, so a failed
             // download re-checks readiness after the timer instead of reporting at once.

@@ -42,8 +42,8 @@ namespace AlnoRel.UserControls
         /// Percentage of the bar already earned by finished images. It is added to each new image's
         /// scaled progress.
         /// </summary>
-        private int _savedProgres;
-        private bool _isRetrayFlow;
+        private int _savedProgress;
+        private bool _isRetryFlow;
         private string errorCodeString;
 
         private double MMX200MaxMinutes = 6.0;
@@ -67,16 +67,16 @@ namespace AlnoRel.UserControls
         private LinkLabel updateInfoDetailLabel;
         private TableLayoutPanel releaseNoteTableLayoutPanel;
 
-        public bool RetrayFlow
+        public bool RetryFlow
         {
-            get => _isRetrayFlow;
-            set => _isRetrayFlow = value;
+            get => _isRetryFlow;
+            set => _isRetryFlow = value;
         }
 
         public int Progress
         {
-            get => _savedProgres;
-            set => _savedProgres = value;
+            get => _savedProgress;
+            set => _savedProgress = value;
         }
 
         public UpdateProcess(MainFlow.DialogDelegate updateProcessDelegate, FontStyle fontStyle)
@@ -86,7 +86,7 @@ namespace AlnoRel.UserControls
             progressBarUpdate.Minimum = ProgressMinimum;
             progressBarUpdate.Maximum = ProgressMaximum;
             _fontStyle = fontStyle;
-            _isRetrayFlow = false;
+            _isRetryFlow = false;
             _updateProcessDelegate = updateProcessDelegate;
         }
 
@@ -147,7 +147,7 @@ namespace AlnoRel.UserControls
             
             // A retry skips the version check, the estimate and the screen reset, and keeps the
             // MaxMinutes and labels of the previous run.
-            if (!_isRetrayFlow)
+            if (!_isRetryFlow)
             {
                 _parseVersionFile.CheckNewFirmwareAvailable(device, false);
 
@@ -263,7 +263,7 @@ namespace AlnoRel.UserControls
             titleUpdateLabel.Text = Resources.UpdateProcess_TitleUpdateLabelInProgress;
             informationLabel.Text = ComputeMinutesLeftString(0);
             // Falls back to the not-available notes when none were stored.
-            releaseNoteWebBrowser.DocumentText = UpdateStorage.ReleaseNotes ?? ReleaseNotesHandler.GetNotAvaialableReleaseNotes();
+            releaseNoteWebBrowser.DocumentText = UpdateStorage.ReleaseNotes ?? ReleaseNotesHandler.GetNotAvailableReleaseNotes();
             
             progressBarUpdate.Value = ProgressMinimum;
             ProgressBarColorHandler.SetState(progressBarUpdate, 1);
@@ -281,9 +281,9 @@ namespace AlnoRel.UserControls
 
         private void DownloadFirmware()
         {
-            // Cleared here so the next StartUpdateProcess does the full setup unless RetrayFlow is
+            // Cleared here so the next StartUpdateProcess does the full setup unless RetryFlow is
             // set again first.
-            _isRetrayFlow = false;
+            _isRetryFlow = false;
             _firmwareGetter = new FirmwareFileGetter(ParseVersionFile.Instance, FirmwareDelegate);
             _firmwareGetter.GetFirmwareFiles();
         }
@@ -329,7 +329,7 @@ namespace AlnoRel.UserControls
         {
             if (status)
             {
-                if (_parseVersionFile.RemaingItems > 0)
+                if (_parseVersionFile.RemainingItems > 0)
                 {
                     Logger.LogMessage("UC - Update Process proceed to next update", LogType.LogFile);
 
@@ -341,7 +341,7 @@ namespace AlnoRel.UserControls
                     }
                     else
                     {
-                        _savedProgres = 0;
+                        _savedProgress = 0;
                         _parseVersionFile.IsDfuReset = true;
                         _parseVersionFile.LastIndex = 0;
                         _updateProcessDelegate.Invoke((int)MainFlow.DialogResults.DeviceNotConnected);
@@ -422,7 +422,7 @@ namespace AlnoRel.UserControls
 
         /// <summary>
         /// Maps one image's 0–100 progress onto the whole run. With ItemCount 2, the first image at
-        /// 50 shows 25, and at 100 shows 50 and banks 50 in _savedProgres. The second image at 50
+        /// 50 shows 25, and at 100 shows 50 and banks 50 in _savedProgress. The second image at 50
         /// then shows 75. Values of 0 or above 100 are dropped.
         /// </summary>
         private void DeviceUpdaterOnProgressEvent(int progress)
@@ -433,12 +433,12 @@ namespace AlnoRel.UserControls
                 {
                     // Integer division. With ItemCount 3 each finished image banks 33, so three
                     // images reach 99, and ShowSuccess then sets the bar to 100.
-                    progress = _savedProgres + (progress/(_parseVersionFile?.ItemCount ?? 1));
-                    _savedProgres += ProgressMaximum/(_parseVersionFile?.ItemCount ?? 1);
+                    progress = _savedProgress + (progress/(_parseVersionFile?.ItemCount ?? 1));
+                    _savedProgress += ProgressMaximum/(_parseVersionFile?.ItemCount ?? 1);
                 }
                 else
                 {
-                    progress = _savedProgres + (progress/(_parseVersionFile?.ItemCount ?? 1));
+                    progress = _savedProgress + (progress/(_parseVersionFile?.ItemCount ?? 1));
                 }
                 // Invoke runs the update on the control's UI thread and waits for it to finish.
                 progressBarUpdate.Invoke(new MethodInvoker(() =>
