@@ -88,11 +88,9 @@ namespace AlnoRel
 
         private void GenerateIxbeviaDirectory()
         {
-            string dir_path = Constants.FirmwareLocation;
-            bool is_exist = Directory.Exists(dir_path);
-            if (!is_exist)
+            if (!Directory.Exists(Constants.FirmwareLocation))
             {
-                Directory.CreateDirectory(dir_path);
+                Directory.CreateDirectory(Constants.FirmwareLocation);
             }
         }
 
@@ -119,8 +117,6 @@ namespace AlnoRel
                         UpdateStorage.DevicesUpdates = deserializedData?.Devices;
                         break;
                     case RequestType.ReleaseNoteData:
-                        // Release notes are decoded again from the raw bytes, also as UTF-8.
-                        result = Encoding.UTF8.GetString(downloadData.Result);
                         UpdateStorage.ReleaseNotes = result;
                         break;
                 }

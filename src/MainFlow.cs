@@ -256,9 +256,8 @@ namespace AlnoRel
                 Device.Inst.SetDevice(_productDetails);
 
                 // set numberConnectedDevices for restore hw button, after deleting all download files and create new bin and log file
-                int? result = _productDetails?.numberConnectedDevices;
                 // With no product details the count becomes 0.
-                HostingWindow.numberConnectedDevices = result ?? default(int);
+                HostingWindow.numberConnectedDevices = _productDetails?.numberConnectedDevices ?? 0;
 
                 Control topControl = FindTopControl();
                 // The offline loader owns the screen while it runs; device changes are ignored.
@@ -853,8 +852,7 @@ namespace AlnoRel
                 _homeScreen.SetBtnBackgroundColor(_productDetails.pidListConnectedDevices);
                 
                 // set numberConnectedDevices for restore hw button., after deleting all download files and create new bin and log file
-                int? result = _productDetails?.numberConnectedDevices;
-                HostingWindow.numberConnectedDevices = result ?? default(int);
+                HostingWindow.numberConnectedDevices = _productDetails?.numberConnectedDevices ?? 0;
 
                 // Returns without restarting the timer; polling waits until a device button or
                 // navigation calls StartTimerTick.

@@ -98,7 +98,7 @@ namespace AlnoRel
                 try
                 {
                     var versionFileReader = new StreamReader(localVersionsFile);
-                    var jsonVersionResult = Convert.ToString(versionFileReader.ReadToEnd());
+                    var jsonVersionResult = versionFileReader.ReadToEnd();
                     versionFileReader.Close();
                     var result = FileHelper.DeserializeJsonResult<FirmwareUpdateJsonResult>(jsonVersionResult);
                     DevicesUpdates = result?.Devices;

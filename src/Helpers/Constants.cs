@@ -8,7 +8,8 @@ namespace AlnoRel.Helpers
     /// elsewhere as exact strings, so spelling and case matter.
     /// </summary>
     internal static class Constants
-    {public const bool HIDE_SPACEPRO = false;//change this to false to show SpacePro
+    {
+        public const bool HIDE_SPACEPRO = false;//change this to false to show SpacePro
         /// <summary>
         /// Being const, these flags are compiled into every use, so changing one needs a rebuild
         /// rather than a config edit.

@@ -84,8 +84,7 @@ namespace AlnoRel.Helpers
         {
             try
             {
-                var parsedJson = JsonConvert.DeserializeObject<T>(json);
-                return parsedJson;
+                return JsonConvert.DeserializeObject<T>(json);
             }
             catch { }
             return default(T);

@@ -35,7 +35,7 @@ namespace AlnoRel.Helpers
 
         private void InitializeNormalFonts()
         {
-            _boldRobotoFontFamily = GetPrivateFontCollection(Properties.Resources.Roboto_Bold); ;
+            _boldRobotoFontFamily = GetPrivateFontCollection(Properties.Resources.Roboto_Bold);
             _regularFontFamily = GetPrivateFontCollection(Properties.Resources.Roboto_Regular);
             _boldMontFontFamily = GetPrivateFontCollection(Properties.Resources.Fontfabric_Mont_Bold);
         }

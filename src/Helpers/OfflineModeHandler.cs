@@ -157,7 +157,7 @@ namespace AlnoRel.Helpers
         /// </summary>
         private static UnzipResult ReadVersionFromNewArchive(string path)
         {
-            string newArchiveVersion = (GetNewArchiveVersion(path));
+            string newArchiveVersion = GetNewArchiveVersion(path);
             if (newArchiveVersion != string.Empty)
             {
                 if (IsVersionOlderThanActual(newArchiveVersion))

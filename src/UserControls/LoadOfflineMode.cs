@@ -139,7 +139,7 @@ namespace AlnoRel.UserControls
 
         private void CheckIfUnzipOk()
         {
-            // PrelaunchProcess is signalled before the result text and buttons are set up, for
+            // UpdateOfflineStatus is signalled before the result text and buttons are set up, for
             // every result.
             _delegate((int)MainFlow.DialogResults.UpdateOfflineStatus);
             switch (_unzipResponse)
@@ -183,7 +183,7 @@ namespace AlnoRel.UserControls
 
         private void CancelUpdateButtonLabel_Click(object sender, EventArgs e)
         {
-            // Cancel stops the spinner and timer and routes to ManuelToDfuIntro.
+            // Cancel stops the spinner and timer and reports LoadOfflineModeErr.
             StopSpinner(); 
             FailedToUnzip();
         }
